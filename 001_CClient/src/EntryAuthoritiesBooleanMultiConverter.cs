@@ -1,0 +1,57 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+using Lorrenia.BizComponents;
+using Lorrenia.GUI;
+using Lorrenia.Windows.BizComponents;
+using Lorrenia.Windows.Common;
+
+
+namespace C_Client
+{
+	/// <summary>控制文件的权限的按钮的可用性。</summary>
+	public class EntryAuthoritiesBooleanMultiConverter : IMultiValueConverter
+	{
+		#region IMultiValueConverter 接口[实现]
+
+		/// <summary>
+		/// Values are an id, the selected user and a second id; true enables the permission button.
+		/// </summary>
+		public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+		{
+			// Unresolved bindings leave the button enabled.
+			if (values.Any(x => x == DependencyProperty.UnsetValue))
+			{
+				return true;
+			}
+			var id1 = (int)values[0];
+			var item = (UserEntity)values[1];
+			var id2 = (int)values[2];
+			// The rest of the checks apply only when the first id is 1.
+			if (id1 != 1)
+			{
+				return true;
+			}
+			if (item == null)
+			{
+				return false;
+			}
+			if (!item.IsAdmin)
+			{
+				return true;
+			}
+			// For an admin, the button is enabled only when the second id is 1 and is not the
+			// user's own id.
+			return id2 == 1 && !(item.Id == id2);
+		}
+
+		public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+		{
+			throw new NotImplementedException();
+		}
+
+		#endregion
+	}
+}
