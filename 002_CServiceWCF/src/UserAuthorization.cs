@@ -47,6 +47,10 @@ namespace C_Service_WCF
         {
             HAssembly.InitAttributes();
             this.EntryAuthorities.Initialize(EEntityMode.EditMany);
+            if (OperationContext.Current != null)
+            {
+                OperationContext.Current.InstanceContext.Closed += this.InstanceContext_Closed;
+            }
         }
         #endregion
 

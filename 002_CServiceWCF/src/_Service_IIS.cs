@@ -113,7 +113,7 @@ namespace C_Service_WCF
 
         public override string ToString()
         {
-            string nums = string.Join<long>(",", SiteIds);
+            string nums = SiteIds == null ? string.Empty : string.Join<long>(",", SiteIds);
             return $"SiteIds={nums}; AutoStart={AutoStart}";
         }
     }

@@ -40,7 +40,7 @@ namespace C_Service_WCF
 
         public override string ToString()
         {
-            string names = string.Join(",", this.ServiceNames);
+            string names = this.ServiceNames == null ? string.Empty : string.Join(",", this.ServiceNames);
             return $"ServiceNames={names}; StartMode={this.StartMode}";
         }
     }
