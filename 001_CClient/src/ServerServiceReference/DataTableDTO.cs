@@ -53,7 +53,7 @@ namespace C_Client.ServerServiceReference {
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(C_Client.ServerServiceReference.ServiceControllerStatus))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(System.IO.FileAttributes))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(C_Client.ServerServiceReference.ObjectState))]
-    public partial class DataTableDTO : object, Yuxinsoft.Data.Web.IDataTableDTO, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public partial class DataTableDTO : object, Lorrenia.Data.Web.IDataTableDTO, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
@@ -22,7 +23,8 @@ namespace Lorrenia.BizComponents
     {
         #region Private
         private const byte cModelKeyNo = 1; //Symmetric key of EncryptModel/DecryptModel.
-        private static readonly string[] cSSLParmMembers = { "CryptKeyNo", "CipherIV", "CipherKey", "CipherData" };
+        //Wire names (data member names) of CryptKeyNo, CipherIV, CipherKey and CipherData.
+        private static readonly string[] cSSLParmMembers = { "A", "B", "C", "D" };
 
         private static MixedCrypto _Encoder; //Public key of pair S: encrypts requests.
         private static MixedCrypto _Decoder; //Private key of pair C: decrypts replies.
@@ -36,9 +38,13 @@ namespace Lorrenia.BizComponents
             return tOK ? tMixedCrypto : null;
         }
 
+        /// <summary>
+        /// The public property or field whose data member name is the wire name.
+        /// </summary>
         private static MemberInfo FindMember(Type type, string name)
         {
-            return (MemberInfo)type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance) ?? type.GetField(name, BindingFlags.Public | BindingFlags.Instance);
+            return type.GetMembers(BindingFlags.Public | BindingFlags.Instance).Where(m => m is PropertyInfo || m is FieldInfo)
+                .FirstOrDefault(m => (m.GetCustomAttribute<DataMemberAttribute>()?.Name ?? m.Name) == name);
         }
 
         private static void SetMember(object target, string name, object value)
@@ -127,10 +133,10 @@ namespace Lorrenia.BizComponents
                 throw new InvalidOperationException($"Fail to encrypt! [{tStatus}]");
             }
             object tSSLParm = Activator.CreateInstance(sslParmType);
-            SetMember(tSSLParm, "CryptKeyNo", CryptKeyNo);
-            SetMember(tSSLParm, "CipherIV", tCipherIV);
-            SetMember(tSSLParm, "CipherKey", tCipherKey);
-            SetMember(tSSLParm, "CipherData", tCipherData);
+            SetMember(tSSLParm, "A", CryptKeyNo);
+            SetMember(tSSLParm, "B", tCipherIV);
+            SetMember(tSSLParm, "C", tCipherKey);
+            SetMember(tSSLParm, "D", tCipherData);
             return tSSLParm;
         }
 
@@ -236,13 +242,13 @@ namespace Lorrenia.BizComponents
             {
                 throw new InvalidOperationException("The decoder is not initialised.");
             }
-            byte tKeyNo = Convert.ToByte(GetMember(sslParm, "CryptKeyNo"));
+            byte tKeyNo = Convert.ToByte(GetMember(sslParm, "A"));
             if (tKeyNo != CryptKeyNo)
             {
                 throw new InvalidOperationException($"The reply uses key {tKeyNo}, not {CryptKeyNo}.");
             }
             string tPlainText;
-            int tStatus = tDecoder.Decrypt((byte[])GetMember(sslParm, "CipherIV"), (byte[])GetMember(sslParm, "CipherKey"), (byte[])GetMember(sslParm, "CipherData"), out tPlainText);
+            int tStatus = tDecoder.Decrypt((byte[])GetMember(sslParm, "B"), (byte[])GetMember(sslParm, "C"), (byte[])GetMember(sslParm, "D"), out tPlainText);
             if (tStatus < 0)
             {
                 throw new InvalidOperationException($"Fail to decrypt! [{tStatus}]({tPlainText})");
