@@ -8,7 +8,6 @@ using Lorrenia.Data;
 using Lorrenia.Data.Common;
 using Lorrenia.Data.DB;
 using Lorrenia.Helpers;
-using C_Client.Services;
 
 namespace C_Client
 {

@@ -13,11 +13,11 @@ using System.Windows.Shell;
 
 using Microsoft.VisualBasic.FileIO;
 
-using Yuxinsoft.BizComponents;
-using Yuxinsoft.GUI;
-using Yuxinsoft.GUI.Dialogs;
-using Yuxinsoft.Helpers;
-using Yuxinsoft.Windows.Base;
+using Lorrenia.BizComponents;
+using Lorrenia.GUI;
+using Lorrenia.GUI.Dialogs;
+using Lorrenia.Helpers;
+using Lorrenia.Windows.Base;
 
 namespace C_Client
 {

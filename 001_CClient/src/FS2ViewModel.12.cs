@@ -1,14 +1,8 @@
-using Lorrenia.Common;
-using Lorrenia.CommonAPIs;
-using Lorrenia.CRUD.BusinessModel;
 using Lorrenia.GUI;
 using Lorrenia.Helpers;
 using Lorrenia.Windows.Base;
 using Lorrenia.Windows.Common;
-using C_Client.DataEntities;
 using C_Client.ServerServiceReference;
-using C_Client.Common;
-using C_Client.BusinessLogics;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using C_Client.My;
 using C_Client.Properties;
 using C_Client.ServerServiceReference;
 using System;
@@ -9,7 +8,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using Lorrenia.Windows.Base;
-using Lorrenia.Windows.Dialogs;
 
 namespace C_Client
 {

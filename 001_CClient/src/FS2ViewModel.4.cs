@@ -11,8 +11,6 @@ using IWshRuntimeLibrary;
 using Lorrenia.BizComponents;
 using Lorrenia.Windows.Base;
 using Lorrenia.Windows.Common;
-using Lorrenia.Windows.GUI;
-using Lorrenia.Windows.CRUD;
 
 namespace C_Client
 {

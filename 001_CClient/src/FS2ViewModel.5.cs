@@ -14,7 +14,6 @@ using Lorrenia.BizComponents;
 using Lorrenia.GUI;
 using Lorrenia.GUI.Dialogs;
 using Lorrenia.Helpers;
-using Lorrenia.WCF.Client;
 using Lorrenia.Windows.Base;
 using Lorrenia.Windows.Common;
 using SearchOption = System.IO.SearchOption;

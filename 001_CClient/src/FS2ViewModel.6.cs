@@ -9,7 +9,6 @@ using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Lorrenia.CommonDialog;
 using Lorrenia.Helpers;
 using Lorrenia.BizComponents;
 using Lorrenia.CRUD;
@@ -17,7 +16,6 @@ using Lorrenia.Windows.Base;
 using Lorrenia.Windows.Common;
 using System.Windows.Shell;
 using Lorrenia.GUI;
-using Lorrenia.Windows.Controls;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 

@@ -10,7 +10,6 @@ using System.Windows.Shell;
 using Lorrenia.BizComponents;
 using Lorrenia.Helpers;
 using Lorrenia.Windows.Base;
-using Lorrenia.Windows.UI;
 using FAttributes = System.IO.FileAttributes;
 
 namespace C_Client

@@ -13,7 +13,6 @@ using Lorrenia.Helpers;
 using Lorrenia.GUI;
 using Lorrenia.GUI.Controls;
 using Lorrenia.GUI.Dialogs;
-using Lorrenia.GUI.Pages;
 
 
 namespace C_Client

@@ -5,12 +5,12 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Threading;
-using Yuxinsoft.BizComponents;
-using Yuxinsoft.BizComponents.Dialogs;
-using Yuxinsoft.Helpers;
-using Yuxinsoft.Windows.Base;
-using Yuxinsoft.Windows.Common;
-using Yuxinsoft.GUI;
+using Lorrenia.BizComponents;
+using Lorrenia.BizComponents.Dialogs;
+using Lorrenia.Helpers;
+using Lorrenia.Windows.Base;
+using Lorrenia.Windows.Common;
+using Lorrenia.GUI;
 using System.ServiceModel;
 using System.Configuration;
 

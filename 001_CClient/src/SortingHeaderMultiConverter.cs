@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Data;
 using Lorrenia.BizComponents;
 using Lorrenia.GUI;
-using Lorrenia.Windows.BizComponents;
 using Lorrenia.Windows.Common;
 
 

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using Lorrenia.BizComponents;
-using Lorrenia.GUI.Helpers;
 using Lorrenia.Helpers;
 
 namespace C_Client
