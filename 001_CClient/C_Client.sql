@@ -20,6 +20,14 @@ CREATE TABLE [Subject] (
     CONSTRAINT [UN_Subject_Name] UNIQUE ([Name])
 );
 
+CREATE TABLE [FilePair] (
+    [Id] INTEGER PRIMARY KEY AUTOINCREMENT,
+    [OrderNo] SMALLINT NOT NULL,
+    [LocalPath] NVARCHAR(255) NOT NULL,
+    [RemotePath] NVARCHAR(255) NOT NULL,
+    [SubjectId] INT NOT NULL REFERENCES [Subject] ([Id])
+);
+
 CREATE TABLE [FavoriteDirectory] (
     [Id] INTEGER PRIMARY KEY AUTOINCREMENT,
     [OrderNo] SMALLINT NOT NULL,

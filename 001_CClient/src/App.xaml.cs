@@ -38,6 +38,8 @@ namespace C_Client
 
 		private void Application_Startup(object sender, StartupEventArgs e)
 		{
+			// 主窗口之前的各对话框关闭时不退出程序；程序由各处的Shutdown退出
+			base.ShutdownMode = ShutdownMode.OnExplicitShutdown;
 			HAssembly.InitAttributes();
 			if (HApp.CheckDeadline(App.cDeadline, null))
 			{

@@ -580,6 +580,14 @@ namespace C_Client
                 var directoryPath = authorityItem.FullPath;
                 const int listingNumber = 100;
 
+                /* 已保存的条目权限，先加载其子条目权限，子项才能显示已授予的权限 */
+                var entryAuthority = authorityItem.EntryAuthority;
+                if (!entryAuthority.IsNew && !entryAuthority.Children.HasLoaded)
+                {
+                    entryAuthority.Children.LoadParameters["ParentId"] = entryAuthority.Id;
+                    await entryAuthority.Children.LoadAsync();
+                }
+
                 /* 计数 */
                 BusyText = "正在计数目录条目";
                 var bm = new CountDirectoryEntriesBM
@@ -706,6 +714,16 @@ namespace C_Client
             else
             {
                 NewUsers = Users.Where(x => x.IsNew).ToArray();
+            }
+
+            /* 已保存的用户组或用户：各层条目权限都带上其外键，服务端按外键加载 */
+            if (EntryAuthorities?.Container is UserGroupEntity userGroup && !userGroup.IsNew)
+            {
+                foreach (var item in EntryAuthorities) { SetEntryAuthoritiesForeignKey(item, userGroup); }
+            }
+            else if (EntryAuthorities?.Container is UserEntity user && !user.IsNew)
+            {
+                foreach (var item in EntryAuthorities) { SetEntryAuthoritiesForeignKey(item, user); }
             }
 
             /* 只在生成保存申请时加载无数量限制的数据 */
@@ -1016,6 +1034,31 @@ namespace C_Client
 
 
         #region 初始化
+
+        public AuthorityViewModel()
+        {
+            UserGroups = new EditableCommandCollection<UserGroupEntity>();
+            UserGroups.SortConditions.Add("OrderNo", false);
+            /* 主窗口在后台线程加载用户组 */
+            System.Windows.Data.BindingOperations.EnableCollectionSynchronization(UserGroups, UserGroups);
+
+            UserGroups.AllLoaded += UserGroups_AllLoaded;
+            UserGroups.SelectionChanged += UserGroups_SelectionChanged;
+            UserGroups.Saving += UserGroups_Saving;
+            UserGroups.Saved += UserGroups_Saved;
+            UserGroups.CollectionChanged += UserGroups_CollectionChanged;
+
+            UserGroups.ReplaceLoadCommand(LoadUserGroupsCommand_Execute, UserGroups.LoadCommand_CanExecute);
+            UserGroups.ReplaceRemoveSelectionsCommand(UserGroups.RemoveSelectionsCommand_Execute, RemoveSelectedUserGroupsCommand_CanExecute);
+
+            CutUsers = new ObservableCollection<UserEntity>();
+            AuthorityItems = new ObservableCollectionEx<AuthorityItem>();
+            AccessAuthorities = cAccessAuthorities;
+
+            SetupCommands();
+
+            PropertyChanged += AuthorityViewModel_PropertyChanged;
+        }
 
         private void SetupCommands()
         {

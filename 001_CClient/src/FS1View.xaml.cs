@@ -174,8 +174,8 @@ namespace C_Client
                 }
 
                 // The duplicate check runs after LocalPath and LocalFileSize are already assigned.
-                // On a clash only LocalPath is rolled back, so LocalFileSize keeps the size of the
-                // rejected file.
+                // On a clash LocalPath is rolled back, and setting it reads the old file's size and
+                // attributes again.
                 foreach(var pair2 in subject.FilePairs)
                 {
                     if(pair2!=pair&&pair2.LocalPath==pair.LocalPath)

@@ -13,6 +13,7 @@ using System.Windows.Shell;
 using C_Client.ServerServiceReference;
 using Lorrenia.BizComponents;
 using Lorrenia.Helpers;
+using Lorrenia.Windows;
 using Lorrenia.Windows.Base;
 
 namespace C_Client
@@ -280,6 +281,23 @@ namespace C_Client
             FavoriteDirectoryEntity fav = RemoteFavorites.Single(x => x.Path == RemoteDirectoryPath);
             RemoteFavorites.Remove(fav);
         }
+
+        /// <summary>
+        /// 保存本地收藏路径命令
+        /// </summary>
+        public RelayAsyncCommand LocalFavoritePaths_SaveCommand { get; private set; }
+        /// <summary>
+        /// 加载本地收藏路径命令
+        /// </summary>
+        public RelayAsyncCommand LocalFavoritePaths_LoadCommand { get; private set; }
+        /// <summary>
+        /// 保存远端收藏路径命令
+        /// </summary>
+        public RelayAsyncCommand RemoteFavoritePaths_SaveCommand { get; private set; }
+        /// <summary>
+        /// 加载远端收藏路径命令
+        /// </summary>
+        public RelayAsyncCommand RemoteFavoritePaths_LoadCommand { get; private set; }
 
         // 保存本地收藏路径
         private async Task LocalFavoritePaths_SaveCommand_Execute(object parameter)

@@ -460,7 +460,7 @@ namespace C_Client
 
                 SelectItemsByNames(true, names);
 
-                ShowUnauthorizedAccessFilesIfAny(false, tUnauthorizedAccessFiles);
+                ShowUnauthorizedAccessFilesIfAny(true, tUnauthorizedAccessFiles);
             }
         }
 

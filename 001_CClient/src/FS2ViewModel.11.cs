@@ -209,7 +209,7 @@ namespace C_Client
                 if (await Proxy.CreateDirectoryAsync(encrypt) == true)
                 {
                     MessageBox.Show("已有相同目录！", "创建远端目录", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    SelectItemsByNames(false, new List<string> { dlg.Answer });
+                    SelectItemsByNames(true, new List<string> { dlg.Answer });
                     // Refreshes the delete command because the selection has changed.
                     RemoteDeleteEntriesCommand.InvalidateCanExecute(true);
                     return;
@@ -292,7 +292,7 @@ namespace C_Client
                 if (await Proxy.CreateFileAsync(encrypt) == true)
                 {
                     MessageBox.Show("已有相同文件！", "创建远端文件", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    SelectItemsByNames(false, new List<string> { dlg.Answer });
+                    SelectItemsByNames(true, new List<string> { dlg.Answer });
                     RemoteDeleteEntriesCommand.InvalidateCanExecute(true);
                     return;
                 }

@@ -111,6 +111,15 @@ namespace C_Client
 
             #endregion
 
+            #region 收藏
+
+            LocalFavoritePaths_SaveCommand = new RelayAsyncCommand(LocalFavoritePaths_SaveCommand_Execute);
+            LocalFavoritePaths_LoadCommand = new RelayAsyncCommand(LocalFavoritePaths_LoadCommand_Execute);
+            RemoteFavoritePaths_SaveCommand = new RelayAsyncCommand(RemoteFavoritePaths_SaveCommand_Execute);
+            RemoteFavoritePaths_LoadCommand = new RelayAsyncCommand(RemoteFavoritePaths_LoadCommand_Execute);
+
+            #endregion
+
             #region 传输
 
             // Cancel and pause/resume share one CanExecute, so they are enabled together.
@@ -500,9 +509,9 @@ namespace C_Client
                 name = name.ToLower();
             }
             bool isTargetHit;
-            // Whole means the text may appear anywhere in the name. Start and any other position
+            // Arbitrary means the text may appear anywhere in the name. Start and any other position
             // compare only the beginning or the end of the name.
-            if (bm.FindingPosition == EFindingPosition.Whole)
+            if (bm.FindingPosition == EFindingPosition.Arbitrary)
             {
                 isTargetHit = name.Contains(bm.FindingContent);
             }

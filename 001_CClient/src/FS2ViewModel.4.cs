@@ -278,6 +278,8 @@ namespace C_Client
             string remoteFilePath = Path.Combine(remoteDirectoryPath, localFileEntry.Name);
             var sslRemoteFilePath = HSSL.EncryptString<ServerServiceReference.SSLParm>(remoteFilePath);
 
+            try
+            {
             var remoteResult = Proxy.GetFileAttributes(sslRemoteFilePath);
             ServerServiceReference.FileEntryDTO remoteFileDTO = null;
             string remoteMD5Code = null;
@@ -313,8 +315,6 @@ namespace C_Client
 
             ServerServiceReference.UploadFileBM bm = new ServerServiceReference.UploadFileBM();
             bm.FullPath = remoteFilePath;
-            try
-            {
                 if (MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.MD5Code && remoteFileDTO != null)
                 {
                     localMD5Code = HSSL.CalculateFileMD5(localFilePath);
@@ -440,12 +440,9 @@ namespace C_Client
 
         private void GetRecentModifiedFiles(List<ServerServiceReference.FileEntryDTO> recentFiles)
         {
-            // The shell object is created from its CLSID at run time instead of through a direct
-            // COM reference.
-            Type sSType = Type.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8"));
             DirectoryInfo dirInfo = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Recent));
             FileInfo[] lnkFilePaths = dirInfo.GetFiles("*.lnk");
-            WshShell wshShell = (WshShell)Activator.CreateInstance(sSType);
+            WshShell wshShell = new WshShell();
 
             HashSet<string> recentFileEntries = new HashSet<string>();
             HashSet<string> recentDirEntries = new HashSet<string>();
@@ -522,8 +519,7 @@ namespace C_Client
 
         private void GetRecentDeletedFiles(List<ServerServiceReference.FileEntryDTO> recentFiles)
         {
-            Type sSType = Type.GetTypeFromCLSID(new Guid("13709620-C279-11CE-A49E-444553540000"));
-            Shell shell = (Shell)Activator.CreateInstance(sSType);
+            Shell shell = new Shell();
 
             Folder recycleBinFolder = shell.NameSpace(10);
             foreach (Shell32.FolderItem item in recycleBinFolder.Items())

@@ -52,7 +52,7 @@ namespace C_Client
 			{
 				var calculatingEntries = new List<FileEntryDTO>();
 				var calculatingEntries2 = new List<FileEntryDTO>();
-				// A null Size means the size is not yet known. Add and Modify entries are sized on
+				// A null Size means the size is not yet known. Create and Modify entries are sized on
 				// the local side, and Move entries on the remote side. Remove and Rename entries
 				// are never sized here.
 				foreach (var recentEntry in recentEntries)
@@ -64,7 +64,7 @@ namespace C_Client
 						switch (recentEntry.FileAction.Value)
 						{
 							case EFileAction.Modify:
-							case EFileAction.Add:
+							case EFileAction.Create:
 								calculatingEntries.Add(recentEntry);
 								break;
 							case EFileAction.Move:
@@ -111,7 +111,7 @@ namespace C_Client
 					switch (recentEntry.FileAction)
 					{
 						case EFileAction.Modify:
-						case EFileAction.Add:
+						case EFileAction.Create:
 							{
 								action = "下载";
 								break;
@@ -243,7 +243,7 @@ namespace C_Client
 					}
 					else
 					{
-						// An Add or Modify entry whose size is still unknown after calculation is
+						// A Create or Modify entry whose size is still unknown after calculation is
 						// treated as a missing source. Choosing No leaves the method, and the
 						// finally block then resets the state.
 						if (recentEntry.Size == null)
@@ -576,7 +576,7 @@ namespace C_Client
 					mw.TaskbarItemInfo.Description = string.Empty;
 					mw.TaskbarItemInfo.ProgressState = TaskbarItemProgressState.None;
 				}
-				ShowUnauthorizedAccessFilesIfAny(true, unauthorizedAccessFiles);
+				ShowUnauthorizedAccessFilesIfAny(false, unauthorizedAccessFiles);
 			}
 		}
 		private void LocalCut_CopyCommand(IList selections)

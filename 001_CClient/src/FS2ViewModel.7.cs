@@ -170,7 +170,7 @@ namespace C_Client
                     // next search.
                     RemoteLastSubDirPath = RemoteDirectoryPath = path;
                     UpdateRemoteDirectoryPath(false);
-                    if (await RemoteGoTo(true))
+                    if (await RemoteGoTo(true, false))
                     {
                         string name = Path.GetFileName(result.Path);
                         foreach (FileEntryDTO entry in RemoteFileEntries)
@@ -339,7 +339,7 @@ namespace C_Client
                 CancelTransferring = false;
                 if (!calc)
                 {
-                    await LocalGoTo(refresh_selection_position: false);
+                    await LocalGoTo(false, false);
                     SynchronizeOppositeSelectedEntries(true);
                     ShowUnauthorizedAccessFilesIfAny(true, tUnauthorizedAccessFiles);
                 }
@@ -491,7 +491,7 @@ namespace C_Client
                         }
                         else TransferFromLastEntry = false;  // 抵达断点，从此文件起继续传输
                     }
-                    else LastTransferringEntry = new LastTransferringEntry(LocalDirectoryPath, RemoteDirectoryPath, remoteFilePath, false, LocalShowHiddenEntries, RemoteShowHiddenEntries);
+                    else LastTransferringEntry = new LastTransferringEntry(LocalDirectoryPath, RemoteDirectoryPath, remoteFilePath, true, LocalShowHiddenEntries, RemoteShowHiddenEntries);
                     // Waits on a worker thread until this slot has a free task position, so the UI
                     // thread is never blocked. The slot signal must be released when a task
                     // finishes, or the scan below finds no null entry.

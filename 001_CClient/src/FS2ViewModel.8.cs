@@ -521,7 +521,7 @@ namespace C_Client
                         string remoteMD5Code = Proxy.CalculateFileMD5(o);
                         if (remoteMD5Code == string.Empty)
                         {
-                            throw new UnauthorizedAccessException();
+                            throw new UnauthorizedAccessException(string.Empty);
                         }
                         if (localMD5Code == remoteMD5Code)
                         {
@@ -561,7 +561,7 @@ namespace C_Client
                         if (bytes.Length == 0)
                         {
                             flag = false;
-                            throw new UnauthorizedAccessException();
+                            throw new UnauthorizedAccessException(string.Empty);
                         }
                         fileStream.Write(bytes, 0, bytes.Length);
                         bm.Offset += bm.Count;
@@ -575,7 +575,7 @@ namespace C_Client
             }
             catch (UnauthorizedAccessException ex)
             {
-                if (ex.Message != null)
+                if (ex.Message != string.Empty)
                 {
                     HException.DebugException(ex, caption, MessageBoxImage.Hand);
                 }

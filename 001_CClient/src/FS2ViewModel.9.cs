@@ -121,6 +121,8 @@ namespace C_Client
                             // paths.
                             if (!string.IsNullOrEmpty(targetRootPath))
                             {
+                                // 根路径以“\”结尾，才能与去掉盘符的路径直接相连
+                                if (!targetRootPath.EndsWith(@"\")) targetRootPath += @"\";
                                 continue;
                             }
                             else
@@ -196,7 +198,7 @@ namespace C_Client
                                 fileEntry.Name = targetRootPath + parts[0].Substring(3);
                                 if (!string.IsNullOrEmpty(LocalDirectoryPath))
                                 {
-                                    fileEntry.TargetPath = LocalDirectoryPath + parts[0].Substring(3);
+                                    fileEntry.TargetPath = Path.Combine(LocalDirectoryPath, parts[0].Substring(3));
                                 }
                                 else
                                 {
@@ -221,7 +223,7 @@ namespace C_Client
                             }
                             else if (!string.IsNullOrEmpty(LocalDirectoryPath))
                             {
-                                fileEntry.Name = LocalDirectoryPath + parts[0].Substring(3);
+                                fileEntry.Name = Path.Combine(LocalDirectoryPath, parts[0].Substring(3));
                             }
                             else
                             {
@@ -247,7 +249,7 @@ namespace C_Client
                                 }
                                 else if (!string.IsNullOrEmpty(LocalDirectoryPath))
                                 {
-                                    fileEntry.TargetPath = LocalDirectoryPath + fileEntry.TargetPath.Substring(3);
+                                    fileEntry.TargetPath = Path.Combine(LocalDirectoryPath, fileEntry.TargetPath.Substring(3));
                                 }
                                 fileEntry.FileAction = EFileAction.Move;
                             }
@@ -276,7 +278,7 @@ namespace C_Client
                             }
                             else if (!string.IsNullOrEmpty(LocalDirectoryPath))
                             {
-                                fileEntry.Name = LocalDirectoryPath + parts[0].Substring(3);
+                                fileEntry.Name = Path.Combine(LocalDirectoryPath, parts[0].Substring(3));
                             }
                             else
                             {
@@ -340,8 +342,7 @@ namespace C_Client
             // mapping become visible.
             if (string.IsNullOrEmpty(LocalDirectoryPath) == false)
             {
-                await LocalGoTo(resetLocalClipboard: false,
-                                appendLevelPath: false);
+                await LocalGoTo(false, false);
             }
         }
 
@@ -758,7 +759,7 @@ namespace C_Client
                 CancelTransferring = false;
                 if (calcSize == false)
                 {
-                    ShowUnauthorizedAccessFilesIfAny(isRemote: true, unauthorizedAccessFiles);
+                    ShowUnauthorizedAccessFilesIfAny(true, unauthorizedAccessFiles);
                 }
             }
         }

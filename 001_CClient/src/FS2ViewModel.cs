@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Security.Principal;
@@ -41,6 +42,49 @@ namespace C_Client
 		}
 
 		private ServerServiceClient Proxy => App.Proxy;
+
+		#region 构造
+		public FS2ViewModel()
+		{
+			// 历史记录从空开始，索引-1表示没有当前项
+			LocalDirectoryHistory = new ObservableCollection<Tuple<string, List<string>>>();
+			RemoteDirectoryHistory = new ObservableCollection<Tuple<string, List<string>>>();
+			_LocalHistoryCurrentIndex = _RemoteHistoryCurrentIndex = -1;
+
+			MoveOperations = new EditableCollection<MoveOperationEntity>();
+			CreateOperations = new EditableCollection<CreateOperationEntity>();
+			// 本地、远端收藏按外键Local_Remote（False为本地，True为远端）分别加载
+			LocalFavorites = new EditableCommandCollection<FavoriteDirectoryEntity>();
+			LocalFavorites.LoadParameters.Add(nameof(FavoriteDirectoryEntity.Local_Remote), false);
+			RemoteFavorites = new EditableCommandCollection<FavoriteDirectoryEntity>();
+			RemoteFavorites.LoadParameters.Add(nameof(FavoriteDirectoryEntity.Local_Remote), true);
+			LocalSizesCache = new Dictionary<string, long>();
+			RemoteSizesCache = new Dictionary<string, long>();
+
+			LocalDrives = new ObservableCollectionEx<DriveDTO>();
+			LocalFileEntries = new ObservableCollectionEx<FileEntryDTO>();
+			RemoteDrives = new ObservableCollectionEx<DriveDTO>();
+			RemoteFileEntries = new ObservableCollectionEx<FileEntryDTO>();
+			LocalClipboard = new ObservableCollectionEx<FileEntryDTO>();
+			RemoteClipboard = new ObservableCollectionEx<FileEntryDTO>();
+
+			// 有信号即未暂停
+			ResumeTransferringSignal = new ManualResetEvent(true);
+			LocalSortingColumns = new OrderedDictionary();
+			RemoteSortingColumns = new OrderedDictionary();
+
+			// 各槽位的信号量、任务和块大小在View_Loaded中填充
+			_emptySlots = new Semaphore[cSlotNumber];
+			_transferringTasks = new Task[cSlotNumber][];
+			_maxBlockSizes = new int[cSlotNumber];
+
+			SetupCommands();
+
+			PropertyChanged += FS2ViewModel_PropertyChanged;
+			((INotifyPropertyChanged)LocalFileEntries).PropertyChanged += LocalFileEntries_PropertyChanged;
+			((INotifyPropertyChanged)RemoteFileEntries).PropertyChanged += RemoteFileEntries_PropertyChanged;
+		}
+		#endregion
 
 		public Action<bool> UpdateLocalDirectoryPath { get; set; }
 		public Action<bool> UpdateRemoteDirectoryPath { get; set; }

@@ -55,6 +55,14 @@ namespace C_Client
             }
         }
 
+        public FilePairCollection()
+        {
+            PropertyChanged += FilePairCollection_PropertyChanged;
+            CollectionChanged += FilePairCollection_CollectionChanged;
+            Cleared += FilePairCollection_Cleared;
+            AllLoaded += FilePairCollection_AllLoaded;
+        }
+
         /// <summary>
         /// Any change to busy state or Count refreshes every command's CanExecute. This is how the
         /// list actions and file actions get disabled while an operation runs.
@@ -111,6 +119,28 @@ namespace C_Client
         {
             foreach (var item in e.Content)
                 item.PropertyChanged -= FilePair_PropertyChanged;
+        }
+
+        /// <summary>
+        /// Only the paths are stored, so after loading each pair reads its local and remote file
+        /// sizes, attributes and times; the file commands are enabled by them.
+        /// </summary>
+        private async void FilePairCollection_AllLoaded(object sender, EventArgs e)
+        {
+            try
+            {
+                foreach (var filePair in new List<FilePairEntity>(this))
+                    await filePair.RefreshFileInfoAsync(Proxy);
+            }
+            catch (FaultException ex)
+            {
+                if (HelperFunctions.ShowFaultException(ex, "服务端错误"))        // 如果用户要求重连
+                    await _mainViewModel.ReconnectAsync();
+            }
+            catch (Exception ex)
+            {
+                HException.DebugException(ex, "读取文件信息");
+            }
         }
 
         private void FilePair_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -570,13 +600,14 @@ namespace C_Client
                     bool? success = null;
                     try
                     {
-                        success = await Proxy.Move_CopyFileAsync(parm);
+                        success = await Proxy.Move_CopyFileAsync(parm) ?? false;     // null：源文件不存在
                         if (success == true)
                         {
                             // The default remote folder prefix is stored back as "{0}\" so the
                             // saved path stays relative to the subject's folder. The user is then
                             // told to save, because only the entity is updated here.
-                            filePair.RemotePath = tNewRemotePath.Replace(subject.DefaultRemoteFolderPath + "\\", "{0}\\");
+                            filePair.RemotePath = string.IsNullOrEmpty(subject.DefaultRemoteFolderPath) ? tNewRemotePath
+                                : tNewRemotePath.Replace(subject.DefaultRemoteFolderPath + "\\", "{0}\\");
                             continue;
                         }
                         else
@@ -783,7 +814,8 @@ namespace C_Client
                             // Same folder-to-"{0}" mapping as remote rename. Note that when the
                             // long-path prefix was added, the stored path also carries that
                             // prefix, because the replacement runs on tNewFullPath.
-                            filePair.LocalPath = tNewFullPath.Replace(subject.DefaultLocalFolderPath + "\\", "{0}\\");
+                            filePair.LocalPath = string.IsNullOrEmpty(subject.DefaultLocalFolderPath) ? tNewFullPath
+                                : tNewFullPath.Replace(subject.DefaultLocalFolderPath + "\\", "{0}\\");
                             success = true;
                         }
                         catch (UnauthorizedAccessException)
@@ -852,6 +884,8 @@ namespace C_Client
                 {
                     BusyText = $"正在设置本地文件属性（{i + 1}/{list.Count}）";
                     var filePair = (FilePairEntity)list[i];
+                    if (filePair.LocalFileSize == null)     // 本地文件不存在
+                        continue;
                     filePair.FileStatus = EFileStatus.InProgress;
                     try
                     {
@@ -929,9 +963,9 @@ namespace C_Client
                 {
                     BusyText = $"正在设置远端文件属性（{i + 1}/{list.Count}）";
                     var filePair = list[i] as FilePairEntity;
+                    if (filePair.RemoteAttributes == null)  // 远端文件不存在
+                        continue;
                     filePair.FileStatus = EFileStatus.InProgress;
-                    // .Value throws if an entry has no remote attributes. The exception is caught
-                    // by the outer handler, and that entry has already been marked InProgress.
                     var fileAttributes = filePair.RemoteAttributes.Value;
                     if (dlg.IsReadonly.Value)
                         fileAttributes |= FileAttributes.ReadOnly;

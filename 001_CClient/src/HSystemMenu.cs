@@ -27,7 +27,7 @@ namespace C_Client
 		/// Builds the window's system menu with a separator and an "About" entry; the tuple (server
 		/// version, website) is stored in Tag and comes back to the handler as e.Second.
 		/// </summary>
-		public static SystemMenu AppendCommonSystemMenuItems(Window window, Tuple<string, string> tuple)
+		public static SystemMenu AppendCommonSystemMenuItems(this Window window, Tuple<string, string> tuple)
 		{
 			var result = new SystemMenu(window, OnFireMenuItem) { Tag = tuple, };
 			result.AppendMenuItem(string.Empty);

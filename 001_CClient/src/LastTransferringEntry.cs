@@ -52,8 +52,8 @@ namespace C_Client
             this.LocalDirectoryPath = localDirectoryPath;
             this.RemoteDirectoryPath = remoteDirectoryPath;
             this.CurrentTransferingEntry = currentTransferingEntry;
-            // The field name suggests true means upload, but nothing in this class enforces that
-            // meaning.
+            // As the field name says (A_B: false is A), false means upload and true download;
+            // nothing in this class enforces that meaning.
             this.Upload_Download = upload_Download;
             this.LocalShowHiddenEntries = localShowHiddenEntries;
             this.RemoteShowHiddenEntries = remoteShowHiddenEntries;

@@ -110,6 +110,9 @@ namespace C_Client
 
 		private CheckServiceInfoImpl CheckServiceInfoImpl { get; set; }
 
+		/// <summary>密码框资源中的水印隐藏动画（资源中的x:Name不生成字段）</summary>
+		private System.Windows.Media.Animation.Storyboard stbHideWatermark => (System.Windows.Media.Animation.Storyboard)pwbPassword.Resources["stbHideWatermark"];
+
 		/// <summary>
 		/// private methods
 		/// </summary>

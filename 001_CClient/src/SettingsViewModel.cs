@@ -59,6 +59,12 @@ namespace C_Client
 
                 return _MainViewModel;
             }
+            set
+            {
+                // 主界面视图模型创建本视图模型时设置；其期限变化时本视图模型的Deadline随之通知
+                _MainViewModel = value;
+                _MainViewModel.PropertyChanged += (sender, e) => { if (e.PropertyName == "Deadline") OnPropertyChanged("Deadline"); };
+            }
         }
 
         public string AppTheme
@@ -276,7 +282,7 @@ namespace C_Client
         /// </summary>
         private bool DisconnectCommand_CanExecute(string caption)
         {
-            return MainViewModel.ConnectTimer.IsEnabled;
+            return MainViewModel?.ConnectTimer?.IsEnabled == true;    // 主窗口加载前定时器尚未创建
         }
 
         private async Task DisconnectCommand_Execute(string caption)

@@ -53,9 +53,9 @@ namespace C_Client
         #region 相关文件列表属性
 
         /// <summary>
-        /// Pairs are linked to this subject through FilePairEntity.SubjectId.
+        /// Pairs are linked to this subject through FilePairEntity.SubjectId, and are loaded with it.
         /// </summary>
-        [AggregatedCollection(nameof(FilePairEntity.SubjectId))]
+        [AggregatedCollection(nameof(FilePairEntity.SubjectId), ELoadMode.AtOnce)]
         public FilePairCollection FilePairs { get; } = new FilePairCollection();
 
         #endregion

@@ -62,7 +62,7 @@ namespace C_Client
 		#region 属性列表Properties
 		// 确保与sql中的条件、EntityWindow中的验证规则同步更改
 		public const int cNicknameMinLen = 2;
-		public const int cPwd_Min_Len = 6, cPwd_Max_Len = 44;
+		public const int cPwd_Min_Len = 6, cPwd_Max_Len = 44, cPwdHash_Len = 90;	// 散列值为SHA-512的Base64（带换行），共90位
 
 		public string PlainPassword
 		{
@@ -286,7 +286,7 @@ namespace C_Client
 		{
             AddValidation(new StringLengthValidation("Nickname", cNicknameMinLen, 50));
             AddValidation(new StringLengthValidation("Email", 5, 100));
-            AddValidation(new StringLengthValidation("PasswordHash", cPwd_Min_Len, cPwd_Max_Len, "{0}最短为{1}位，不要超过43位"));
+            AddValidation(new StringLengthValidation("PasswordHash", cPwd_Min_Len, cPwdHash_Len, "{0}最短为{1}位，不要超过43位"));
 			AddValidation(new StringLengthValidation("MachineCodes", 0, 1300));
 			AddValidation(new RegexValidation("Email", cRegEmail.ToString(), "{0}格式不正确"));
 		}
@@ -306,7 +306,7 @@ namespace C_Client
 			{
 				if (!string.IsNullOrEmpty(this.PasswordHash) && this.PasswordHash.Length < cPwd_Max_Len)
 				{
-					if (HelperFunctions.HashCrypto.HashString(this.PasswordHash, ECryptStringFormat.Base64String, EBase64Format.InitVectorWithData, out string strResult))
+					if (HelperFunctions.HashCrypto.HashString(this.PasswordHash, ECryptStringFormat.PlainText, EBase64Format.FormattingWithLineBreaks, out string strResult))
 						_PasswordHash = strResult;
 					else
 						MessageBox.Show("散列加密密码失败！请与我们联系。", "修改密码", MessageBoxButton.OK, MessageBoxImage.Error);

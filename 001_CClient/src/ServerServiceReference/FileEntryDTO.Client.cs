@@ -18,6 +18,20 @@ namespace C_Client.ServerServiceReference
         private EFileAction? FileActionField;
         #endregion
 
+        #region 构造
+        public FileEntryDTO()
+        {
+            // 由Name、Attributes算出的属性随之通知更改（重命名、设置属性后列表即时更新）
+            this.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "Attributes")
+                    this.RaisePropertyChanged(nameof(Directory_File));
+                if (e.PropertyName == "Name" || e.PropertyName == "Attributes")
+                    this.RaisePropertyChanged(nameof(ExtensionName));
+            };
+        }
+        #endregion
+
         #region 属性
         /// <summary>
         /// 序号

@@ -50,6 +50,10 @@ namespace Lorrenia.Windows.Common
         public RelayCommand<IList> RemoveSelectionsCommand { get; private set; }
         public RelayCommand<IList> MoveForwardCommand { get; private set; }
         public RelayCommand<IList> MoveBackwardCommand { get; private set; }
+        /// <summary>
+        /// Saves the collection; a failure is reported. It asks again whenever WPF re-checks.
+        /// </summary>
+        public DelegateAsyncCommand SaveCommand { get; private set; }
 
         /// <summary>
         /// Creates the commands; called by the constructors.
@@ -61,6 +65,16 @@ namespace Lorrenia.Windows.Common
             this.RemoveSelectionsCommand = new RelayCommand<IList>(this.RemoveSelectionsCommand_Execute, this.RemoveSelectionsCommand_CanExecute);
             this.MoveForwardCommand = new RelayCommand<IList>(this.MoveForwardCommand_Execute, this.MoveForwardCommand_CanExecute);
             this.MoveBackwardCommand = new RelayCommand<IList>(this.MoveBackwardCommand_Execute, this.MoveBackwardCommand_CanExecute);
+            this.SaveCommand = new DelegateAsyncCommand(this.SaveCommand_Execute, x => this.AreAnyChanged && !this.HaveAnyErrors);
+        }
+
+        private async Task SaveCommand_Execute(object parameter)
+        {
+            Tuple<ESaveResult, Exception, IDeletableEntity> tResult = await this.SaveAsync();
+            if (!tResult.Check())
+            {
+                tResult.ReportFailure();
+            }
         }
 
         public void ReplaceLoadCommand(Func<object, Task> execute, Func<object, bool> canExecute)
@@ -161,6 +175,7 @@ namespace Lorrenia.Windows.Common
                 int tIndex = this.IndexOf(tEntity);
                 this.Move(tIndex, tIndex - 1);
             }
+            this.InvalidateMoveCommands();
         }
 
         protected virtual bool MoveBackwardCommand_CanExecute(IList selections)
@@ -181,6 +196,16 @@ namespace Lorrenia.Windows.Common
                 int tIndex = this.IndexOf(tEntity);
                 this.Move(tIndex, tIndex + 1);
             }
+            this.InvalidateMoveCommands();
+        }
+
+        /// <summary>
+        /// A move changes where the selection stands, so both move commands ask again.
+        /// </summary>
+        private void InvalidateMoveCommands()
+        {
+            this.MoveForwardCommand.InvalidateCanExecute();
+            this.MoveBackwardCommand.InvalidateCanExecute(true);
         }
         #endregion
     }

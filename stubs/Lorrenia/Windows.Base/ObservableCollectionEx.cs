@@ -2,7 +2,9 @@
 // knows its selected item, and the event arguments the libraries raise.
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Threading;
 
 namespace Lorrenia.Windows.Base
 {
@@ -28,11 +30,32 @@ namespace Lorrenia.Windows.Base
         public T2 Second { get; }
     }
 
+    /// <summary>
+    /// Changes made on another thread (e.g. a load on the thread pool) are announced on the
+    /// thread that created the collection, so a bound view may read it there.
+    /// </summary>
     public class ObservableCollectionEx<T> : ObservableCollection<T>
     {
+        private readonly SynchronizationContext _Context = SynchronizationContext.Current;
         private T _SelectedItem;
         private T _TempItem;
         private bool _HasTempItem;
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            if (this._Context == null || this._Context == SynchronizationContext.Current)
+                base.OnCollectionChanged(e);
+            else
+                this._Context.Send(_ => base.OnCollectionChanged(e), null);
+        }
+
+        protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            if (this._Context == null || this._Context == SynchronizationContext.Current)
+                base.OnPropertyChanged(e);
+            else
+                this._Context.Send(_ => base.OnPropertyChanged(e), null);
+        }
 
         /// <summary>
         /// Raised with the old (First) and the new (Second) selection.

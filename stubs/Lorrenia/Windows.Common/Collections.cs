@@ -29,6 +29,11 @@ namespace Lorrenia.Windows.Common
 
         public event EventHandler AllLoaded;
 
+        /// <summary>
+        /// Raised with the items a clear removed (CollectionChanged does not list them).
+        /// </summary>
+        public event EventHandler<SingleEventArgs<List<T>>> Cleared;
+
         public object Container { get; private set; }
         public EEntityMode EntityMode { get; private set; }
         internal bool IsFilling { get; private set; }
@@ -182,9 +187,11 @@ namespace Lorrenia.Windows.Common
 
         protected override void ClearItems()
         {
-            foreach (T item in this)
+            List<T> items = this.ToList();
+            foreach (T item in items)
                 item.PropertyChanged -= this.Item_PropertyChanged;
             base.ClearItems();
+            this.Cleared?.Invoke(this, new SingleEventArgs<List<T>>(items));
         }
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)

@@ -91,9 +91,14 @@ namespace Lorrenia.Windows.Common
         public IDictionary<string, object> QueryParameters { get; } = new Dictionary<string, object>();
 
         #region Initialization
+        /// <summary>
+        /// Sets the mode and makes this entity the owner of its aggregated collections.
+        /// </summary>
         public virtual void Initialize(EEntityMode entityMode)
         {
             this.EntityMode = entityMode;
+            foreach (IEntityCollectionCore collection in this.LoadedCollections())
+                collection.SetContainer(this);
         }
 
         /// <summary>
