@@ -134,25 +134,26 @@ namespace Lorrenia.Windows.Common
             {
                 List<Dictionary<string, object>> rows = await metadata.QueryAsync(
                     metadata.BuildSelect(this.WhereSql, this.SortConditions), EntityMetadata.BuildParameters(this.LoadParameters), sync);
+                // The entities are complete, with their AtOnce collections, before they are shown.
                 List<T> entities = new List<T>();
+                foreach (Dictionary<string, object> row in rows)
+                {
+                    T entity = this.CreateAndInitEntityWhileLoading();
+                    entity.Fill(row);
+                    await entity.LoadAggregatedCollectionsAsync(sync, false);
+                    entities.Add(entity);
+                }
                 this.IsFilling = true;
                 try
                 {
                     this.ClearItems();
-                    foreach (Dictionary<string, object> row in rows)
-                    {
-                        T entity = this.CreateAndInitEntityWhileLoading();
-                        entity.Fill(row);
+                    foreach (T entity in entities)
                         this.Add(entity);
-                        entities.Add(entity);
-                    }
                 }
                 finally
                 {
                     this.IsFilling = false;
                 }
-                foreach (T entity in entities)
-                    await entity.LoadAggregatedCollectionsAsync(sync, false);
                 this.HasLoaded = true;
             }
             finally
