@@ -186,6 +186,8 @@ namespace C_Client
                 loginInfo.Password = ViewModel.User.PlainPassword;
             ProgramSettings.CipherLoginInfo = HSSL.EncryptModel(loginInfo);
 
+            // A valid block size and unit still being edited reach the settings before they are saved.
+            settingsView.stpMaxFileBlockSize.BindingGroup.CommitEdit();
             iisView.SaveSettings();
             wsView.SaveSettings();
             fs1View.SaveSettings();

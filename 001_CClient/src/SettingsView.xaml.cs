@@ -128,11 +128,13 @@ namespace C_Client
         }
 
         /// <summary>
-        /// Called before settings are saved. Only the first block-size error is shown, prefixed
-        /// with the group header; false means saving should not go ahead.
+        /// Called before settings are saved. A valid block size and unit are committed to the view
+        /// model; only the first block-size error is shown, prefixed with the group header; false
+        /// means saving should not go ahead.
         /// </summary>
         public bool ValidateSettingData()
         {
+            stpMaxFileBlockSize.BindingGroup.CommitEdit();
             if (stpMaxFileBlockSize.BindingGroup.HasValidationError)
             {
                 var validationError = stpMaxFileBlockSize.BindingGroup.ValidationErrors.First();
