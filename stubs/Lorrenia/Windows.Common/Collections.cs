@@ -253,12 +253,13 @@ namespace Lorrenia.Windows.Common
         }
 
         /// <summary>
-        /// Removes every item and marks the stored ones for deletion.
+        /// A clear, through whichever type, marks the stored items for deletion; a load does not.
         /// </summary>
-        public new void Clear()
+        protected override void ClearItems()
         {
-            this._RemovedEntities.AddRange(this.Where(e => !e.IsNew));
-            base.Clear();
+            if (!this.IsFilling)
+                this._RemovedEntities.AddRange(this.Where(e => !e.IsNew));
+            base.ClearItems();
         }
 
         public void UnregisterAutoOrdering() => this._AutoOrdering = false;
