@@ -175,7 +175,7 @@ namespace C_Service_WCF
                 {
                     await dp.OpenConnectionAsync();
 
-                    var reader = await dp.ExecuteReaderAsync(cmdBM.CommandText, cmdBM.Parameters, cmdBM.CommandType);
+                    using var reader = await dp.ExecuteReaderAsync(cmdBM.CommandText, cmdBM.Parameters, cmdBM.CommandType);
                     //1. 填充DataTableDTO字段名集
                     dataTable.FieldNames = new string[reader.FieldCount];
                     for (var index = 0; index != dataTable.FieldNames.Length; index++)

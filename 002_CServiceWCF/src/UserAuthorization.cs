@@ -408,7 +408,8 @@ namespace C_Service_WCF
                     this.User.QueryParameters.Clear();
                     this.User.QueryParameters.Add(nameof(UserEntity.Id), tUser.Id);
                     //
-                    NLog.GlobalDiagnosticsContext.Set("UserId_From_DB", tUser.Id.ToString()); //To record into universal ILogger.
+                    this._ServiceLogger = LogManager.GetLogger("C_Service_Logs").WithProperty("UserId_From_DB", tUser.Id.ToString()); //To record into this session's ILoggers.
+                    this._UserLogger = LogManager.GetLogger("C_User_Logs").WithProperty("UserId_From_DB", tUser.Id.ToString());
                 }
                 return this.EncryptDTO(tLoginDTO);
             }
@@ -472,7 +473,7 @@ namespace C_Service_WCF
             }
             if (!String.IsNullOrEmpty(tUser.MachineCodes))
             {
-                machineMismatch = !tUser.MachineCodes.Contains(bm.MachineCode);
+                machineMismatch = !tUser.MachineCodes.Split(new[] { ',', ';', '，', '；', ' ', '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries).Contains(bm.MachineCode);
             }
             return new Tuple<bool?, bool, UserEntity>(tIsSuccess, machineMismatch, tUser);
         }

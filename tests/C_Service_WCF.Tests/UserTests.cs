@@ -65,6 +65,8 @@ namespace C_Service_WCF.Tests
             LoginDTO tUnknown = tSession.Login("nobody@a.com", "secret1");
             LoginDTO tUnapproved = tSession.Login("user@a.com", "secret2");
             LoginDTO tOtherMachine = tSession.Login("admin@a.com", "secret1", "M2");
+            LoginDTO tNoMachine = tSession.Login("admin@a.com", "secret1", "");
+            LoginDTO tPartOfMachine = tSession.Login("admin@a.com", "secret1", "M");
             Assert.Throws<FaultException>(() => tSession.Service.ListDrives(null));
             LoginDTO tRight = tSession.Login("admin@a.com", "secret1", "M1");
 
@@ -75,6 +77,8 @@ namespace C_Service_WCF.Tests
             Assert.True(tUnapproved.MachineDenied);
             Assert.True(tOtherMachine.PasswordCorrect);
             Assert.True(tOtherMachine.MachineDenied);
+            Assert.True(tNoMachine.MachineDenied);
+            Assert.True(tPartOfMachine.MachineDenied);
             Assert.True(tRight.PasswordCorrect);
             Assert.False(tRight.MachineDenied);
             Assert.Equal(1, tRight.UserId);
