@@ -62,6 +62,31 @@ namespace C_Service_WCF.Tests
                 return tHost.State.ToString();
             }
 
+            /// <summary>
+            /// Faults the open host while another listener holds the configured port, so that the
+            /// service's reopening fails; returns the state of the new host.
+            /// </summary>
+            public string FaultWhileThePortIsBusy()
+            {
+                TcpListener tBusy = new TcpListener(IPAddress.Any, 10102);
+                try
+                {
+                    tBusy.Start(); // Throws when a running service already holds the port.
+                }
+                catch (SocketException) { }
+                try
+                {
+                    // Mono's ServiceHost does not raise Faulted, so the handler is called as the event calls it.
+                    ServiceHost tHost = (ServiceHost)typeof(CServiceWS).GetProperty("WCFServiceHost", cMember).GetValue(this._Service);
+                    typeof(CServiceWS).GetMethod("WCFServiceHost_Faulted", cMember).Invoke(this._Service, new object[] { tHost, EventArgs.Empty });
+                    return ((ServiceHost)typeof(CServiceWS).GetProperty("WCFServiceHost", cMember).GetValue(this._Service)).State.ToString();
+                }
+                finally
+                {
+                    tBusy.Stop();
+                }
+            }
+
             public void Stop()
             {
                 typeof(CServiceWS).GetMethod("OnStop", cMember).Invoke(this._Service, null);
@@ -112,7 +137,8 @@ namespace C_Service_WCF.Tests
 
                 ((IClientChannel)tProxy).Close();
                 tFactory.Close();
-                tRunner.Stop();
+                // A fault whose reopening fails is logged and stops the service, not the process.
+                Assert.NotEqual("Opened", tRunner.FaultWhileThePortIsBusy());
             }
             finally
             {

@@ -57,6 +57,7 @@ namespace C_Service_WS
             {
                 var allExceptionMessages = GetAllExceptionMessages(ex);
                 this.EventLog.WriteEntry("OnStart: " + allExceptionMessages, System.Diagnostics.EventLogEntryType.Error);
+                throw; // The control manager is told that the start failed.
             }
         }
 
@@ -86,7 +87,17 @@ namespace C_Service_WS
             this.WCFServiceHost.Abort();
             this.WCFServiceHost = new ServiceHost(typeof(ServerService));
             this.WCFServiceHost.Faulted += new EventHandler(WCFServiceHost_Faulted);
-            this.WCFServiceHost.Open();
+            try
+            {
+                this.WCFServiceHost.Open();
+            }
+            catch (Exception ex)
+            {
+                // Raised on a callback thread, an exception here would end the process: the
+                // failure is logged and the service stops as the control manager stops it.
+                this.EventLog.WriteEntry("WCFServiceHost_Faulted: " + GetAllExceptionMessages(ex), System.Diagnostics.EventLogEntryType.Error);
+                this.Stop();
+            }
         }
 
         protected override void Dispose(bool disposing)
