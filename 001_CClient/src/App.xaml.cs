@@ -229,7 +229,7 @@ namespace C_Client
 			// reasons.
 			if (e.ReasonSessionEnding == ReasonSessionEnding.Logoff || e.ReasonSessionEnding == ReasonSessionEnding.Shutdown)
 			{
-				if (this.MainWindow != null)
+				if (this.MainWindow is MainWindow)
 				{
 					(this.MainWindow as MainWindow).SaveSettings();
 				}

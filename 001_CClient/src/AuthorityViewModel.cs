@@ -124,7 +124,7 @@ namespace C_Client
                         value.ReplaceLoadCommand(LoadUsersCommand_Execute, value.LoadCommand_CanExecute);
                         value.ReplaceRemoveSelectionsCommand(value.RemoveSelectionsCommand_Execute, RemoveSelectedUsersCommand_CanExecute);
                     }
-                    else
+                    if (_Users != null)
                     {
                         _Users.SelectionChanged -= Users_SelectionChanged;
 
@@ -155,7 +155,7 @@ namespace C_Client
                     {
                         value.AllLoaded += EntryAuthorities_AllLoaded;
                     }
-                    else
+                    if (_EntryAuthorities != null)
                     {
                         _EntryAuthorities.AllLoaded -= EntryAuthorities_AllLoaded;
                     }

@@ -49,7 +49,7 @@ namespace C_Client
                 MessageBox.Show(ex.Message.Replace("数据库", "客户端设置库"), caption, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 TryResetDBFilePath(vDBFilePath);
             }
-            catch (SystemException ex)
+            catch (SystemException ex) when (ex.GetType() == typeof(SystemException))
             {
                 // TryUpgradeDatabase signals a too-old version by throwing SystemException whose
                 // message is the minimum version, shown here as the required version.

@@ -389,7 +389,7 @@ namespace C_Client
                 // is caught below and its message is shown as a warning.
                 if(sFilePath.Length>259)
                 {
-                    throw new ArgumentOutOfRangeException(string.Format("{0}文件路径超过{1}个字符，无法打开！",location,259));
+                    throw new ArgumentOutOfRangeException(null,string.Format("{0}文件路径超过{1}个字符，无法打开！",location,259));
                 }
 
                 Process.Start(sFilePath);

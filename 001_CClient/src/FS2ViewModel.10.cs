@@ -214,7 +214,7 @@ namespace C_Client
                                 MoveOperationEntity tMoveOperationEntity = new MoveOperationEntity
                                 {
                                     Directory_File = tFileEntry.Directory_File,
-                                    OldPath = tOldRemotePath.Replace(cVL_Prefix, string.Empty), NewPart = tNewRemotePath
+                                    OldPath = tOldRemotePath.Replace(cVL_Prefix, string.Empty), NewPart = tNewRemotePath.Replace(cVL_Prefix, string.Empty)
                                 };
                                 this.MoveOperations.Add(tMoveOperationEntity);
                             }
@@ -504,7 +504,7 @@ namespace C_Client
                 {
                     MessageBox.Show("已有相同目录！", "创建本地目录", MessageBoxButton.OK, MessageBoxImage.Warning);
                     SelectItemsByNames(false, new List<string> { tInputDialog.Answer });
-                    this.RemoteDeleteEntriesCommand.InvalidateCanExecute(true);
+                    this.LocalDeleteEntriesCommand.InvalidateCanExecute(true);
                     return;
                 }
 
@@ -561,7 +561,7 @@ namespace C_Client
                 {
                     MessageBox.Show("已有相同文件！", "创建本地文件", MessageBoxButton.OK, MessageBoxImage.Warning);
                     SelectItemsByNames(false, new List<string> { tInputDialog.Answer });
-                    this.RemoteDeleteEntriesCommand.InvalidateCanExecute(true);
+                    this.LocalDeleteEntriesCommand.InvalidateCanExecute(true);
                     return;
                 }
 
@@ -661,7 +661,7 @@ namespace C_Client
                                     // This exception is not caught inside the loop. It leaves
                                     // Task.Run and ends the whole batch, and the message is shown
                                     // by the outer catch. Entries already handled stay handled.
-                                    if (!remove_delete) throw new System.ArgumentOutOfRangeException(string.Format("目录路径“{0}”超过{1}个字符，不能在本程序中移除！您可以重命名为较短路径后再移除，或直接删除。", tFullPath, cMaxDirPathLength));
+                                    if (!remove_delete) throw new System.ArgumentOutOfRangeException(null, string.Format("目录路径“{0}”超过{1}个字符，不能在本程序中移除！您可以重命名为较短路径后再移除，或直接删除。", tFullPath, cMaxDirPathLength));
                                     tPath = cVL_Prefix + tFullPath;
                                 }
                                 else if (!remove_delete) tPath = tFullPath;
@@ -687,7 +687,7 @@ namespace C_Client
                                 if (tFullPath.Length > cMaxFilePathLength)
                                 {
                                     if (remove_delete) tPath = cVL_Prefix + tFullPath;
-                                    else throw new System.ArgumentOutOfRangeException(string.Format("文件路径“{0}”超过{1}个字符，不能在本程序中移除！您可以重命名为较短路径后再移除，或直接删除。", tFullPath, cMaxFilePathLength));
+                                    else throw new System.ArgumentOutOfRangeException(null, string.Format("文件路径“{0}”超过{1}个字符，不能在本程序中移除！您可以重命名为较短路径后再移除，或直接删除。", tFullPath, cMaxFilePathLength));
                                 }
                                 else tPath = tFullPath;
 
@@ -719,7 +719,7 @@ namespace C_Client
                             // Here Directory_File false means a directory. When a directory cannot
                             // be deleted, its deletable children are removed one by one and the
                             // ones that fail are collected. The directory itself is then deleted
-                            // again, and if that throws, the batch ends in the outer catch.
+                            // again; if a collected file still blocks it, the directory is kept.
                             if (!tFileEntry.Directory_File)
                             {
                                 /*在Win7系统中或组策略，即使具有管理权限也不能删除某些目录和文件（通常是Recycle.Bin目录）
@@ -727,8 +727,14 @@ namespace C_Client
                                   因此，在删除操作抛出异常时递归的在抛出异常的地方删除能够删除的子文件（夹），然后再删除该目录并更新界面。*/
                                 DirectoryInfo tDirectoryInfo = new DirectoryInfo(tPath);
                                 DeleteDirectoryRecursively(tDirectoryInfo, tUnauthorizedAccessFiles);
-                                tDirectoryInfo.Delete(true);
-                                RemoveFileEntry(tFileEntry, tFullPath);
+                                try
+                                {
+                                    tDirectoryInfo.Delete(true);
+                                    RemoveFileEntry(tFileEntry, tFullPath);
+                                }
+                                catch (UnauthorizedAccessException)
+                                {
+                                }
                             }
                             else
                             {

@@ -524,9 +524,10 @@ public partial class FS2ViewModel : ViewModelBase
         if (!await RemoteGoTo(false, RemoteSynchronizeLocal))
         {
             RemoteDirectoryPath = orgPath;
-            // A back target that cannot be opened is removed from history, so the index is left
-            // unchanged.
+            // A back target that cannot be opened is removed from history, and the index moves
+            // down one so it stays on the current entry.
             RemoteDirectoryHistory.RemoveAt(RemoteHistoryCurrentIndex - 1);
+            RemoteHistoryCurrentIndex--;
         }
         else
         {

@@ -280,23 +280,23 @@ namespace C_Client
          {
             // The background upload tasks started by UploadDirectoryAsync must all finish before
             // the flags are cleared and the remote listing is refreshed. Exceptions from cancelled
-            // tasks are swallowed here.
+            // or failed tasks are swallowed one task at a time, so the rest are still waited on.
             RemoteBusyText = "正在排空并发任务";
             await Task.Run(delegate
             {
-               try
-               {
-                  for (int i = 0; i < _maxBlockSizes.Length; i++)
-                  {//等待无缝传输任务全部完成
-                     for (int j = 0; j != _transferringTasks[i].Length; j++)
+               for (int i = 0; i < _maxBlockSizes.Length; i++)
+               {//等待无缝传输任务全部完成
+                  for (int j = 0; j != _transferringTasks[i].Length; j++)
+                  {
+                     try
                      {
                         _transferringTasks[i][j]?.Wait();
                      }
+                     catch
+                     {
+                        /*忽略已取消的后台任务抛出的异常*/
+                     }
                   }
-               }
-               catch
-               {
-                  /*忽略已取消的后台任务抛出的异常*/
                }
             });
             RemoteBusyText = null;
@@ -714,7 +714,10 @@ namespace C_Client
                if (await Proxy.DeleteFileAsync(parm) == null)
                {//被拒绝访问
                   fileEntry.FullPath = fullPath;
-                  unauthorizedAccessFiles.Add(fileEntry);
+                  lock (unauthorizedAccessFiles)
+                  {
+                     unauthorizedAccessFiles.Add(fileEntry);
+                  }
                }
             }
             else

@@ -121,7 +121,7 @@ namespace C_Client
                     }
                 }
 
-                using (FileStream fileStream = new FileStream(localFilePath, FileMode.Open))
+                using (FileStream fileStream = new FileStream(localFilePath, FileMode.Open, FileAccess.Read))
                 {
                     if (remoteFileDTO != null)
                     {
@@ -223,7 +223,10 @@ namespace C_Client
             catch (UnauthorizedAccessException)
             {
                 localFileEntry.FullPath = localFilePath;
-                unauthorizedAccessFiles.Add(localFileEntry);
+                lock (unauthorizedAccessFiles)
+                {
+                    unauthorizedAccessFiles.Add(localFileEntry);
+                }
 
                 FileInfo localFileInfo = new FileInfo(localFilePath);
                 // The file is counted as done so the overall progress still reaches the total when
@@ -324,7 +327,7 @@ namespace C_Client
                     }
                 }
 
-                using (FileStream fileStream = new FileStream(localFilePath, FileMode.Open))
+                using (FileStream fileStream = new FileStream(localFilePath, FileMode.Open, FileAccess.Read))
                 {
                     if (remoteFileDTO != null)
                     {
@@ -400,7 +403,10 @@ namespace C_Client
             catch (UnauthorizedAccessException)
             {
                 localFileEntry.FullPath = localFilePath;
-                unauthorizedAccessFiles.Add(localFileEntry);
+                lock (unauthorizedAccessFiles)
+                {
+                    unauthorizedAccessFiles.Add(localFileEntry);
+                }
                 LocalUpdateTransferringProgress(localFileEntry.Size.Value, caption);
             }
             catch (CommunicationException ex)
@@ -576,7 +582,7 @@ namespace C_Client
                 };
                 // A drive-letter colon in the second character means the new value is a full path,
                 // so the entry counts as a move; otherwise it is only a new name.
-                if (moveOperation.NewPart[1] == ':')
+                if (moveOperation.NewPart.Length > 1 && moveOperation.NewPart[1] == ':')
                 {
                     fileEntryDTO.FileAction = EFileAction.Move;
                 }

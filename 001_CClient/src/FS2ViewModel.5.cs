@@ -297,7 +297,7 @@ namespace C_Client
 				RemoteBusyText = null;
 				// This must be read before LocalBusyText is cleared on the next line. The access
 				// report is skipped only when the text still shows this exact message.
-				var preMappingSize = LocalBusyText == "正在计算文件夹大小";
+				var preMappingSize = LocalBusyText == "正在计算文件（夹）大小";
 				LocalBusyText = null;
 				IsLocalBusy = IsRemoteBusy = IsTransferringFiles = sd.IsTransferringFiles = false;
 				_stopLocalOperation = false;

@@ -63,6 +63,7 @@ namespace C_Client
 				{
 					if (_stopLocalOperation)
 					{
+						currentCount = -1;
 						break;
 					}
 
@@ -147,6 +148,10 @@ namespace C_Client
 						FileInfo fileInfo = new FileInfo(oldFullPath);
 
 						currentCount = await Task.Run(() => { return Move_CopyFile(fileInfo, targetFullPath, LocalCut_Copy, caption, currentCount, totalCount); });
+						if (currentCount == -1)
+						{
+							break;
+						}
 					}
 
 					if (LocalCut_Copy) // 复制
@@ -208,8 +213,8 @@ namespace C_Client
 
 		/// <summary>
 		/// Returns the number of files the paste will process, or -1 if a stop was requested. A
-		/// file counts 1, and a folder counts its non-system files recursively. A same-disk folder
-		/// move counts 0 because it is one rename.
+		/// file counts 1, and a folder counts its files recursively, leaving out system files on a
+		/// copy. A same-disk folder move counts 0 because it is one rename.
 		/// </summary>
 		private int LocalCountPastingFileEntries()
 		{
@@ -253,8 +258,8 @@ namespace C_Client
 		}
 
 		/// <summary>
-		/// Counts non-system files in the tree, matching the system files that Move_CopyDirectory
-		/// skips. Returns -1 as soon as a stop is seen.
+		/// Counts the files in the tree, leaving out system files on a copy, matching the system
+		/// files that Move_CopyDirectory skips. Returns -1 as soon as a stop is seen.
 		/// </summary>
 		private int LocalCountFileEntries(DirectoryInfo dirInfo)
 		{
@@ -273,7 +278,7 @@ namespace C_Client
 					return -1;
 				}
 
-				if ((fileInfo.Attributes & FileAttributes.System) == FileAttributes.System) // 跳过系统文件
+				if (LocalCut_Copy && (fileInfo.Attributes & FileAttributes.System) == FileAttributes.System) // 跳过系统文件
 				{
 					continue;
 				}
@@ -336,7 +341,9 @@ namespace C_Client
 				{
 					FileInfo fileInfo = fileSystemInfo as FileInfo;
 
-					if ((fileInfo.Attributes & FileAttributes.System) == FileAttributes.System) // 跳过系统文件
+					// Only a copy skips system files. A move takes them along, because the
+					// caller deletes the whole source tree afterwards.
+					if (move_copy && (fileInfo.Attributes & FileAttributes.System) == FileAttributes.System) // 跳过系统文件
 					{
 						continue;
 					}
@@ -610,9 +617,9 @@ namespace C_Client
 					else
 					{
 						long? s = CalculateSizeOfLocalDirectory(fileSystemInfo as DirectoryInfo);
-						// -1 from a subfolder means access was denied somewhere below. It is
-						// passed up so the folder gets no partial total.
-						if (s == -1)
+						// -1 from a subfolder means access was denied somewhere below, and -2 a
+						// device data error. Either is passed up so the folder gets no partial total.
+						if (s == -1 || s == -2)
 						{
 							return s;
 						}
@@ -730,9 +737,10 @@ namespace C_Client
 			{
 				LocalDirectoryPath = orgPath;
 
-				// A history entry that no longer loads is removed, and the index stays where it
-				// was.
+				// A history entry that no longer loads is removed, and the index moves down one so
+				// it stays on the current entry.
 				LocalDirectoryHistory.RemoveAt(LocalHistoryCurrentIndex - 1);
+				--LocalHistoryCurrentIndex;
 			}
 			else
 			{
@@ -1031,13 +1039,15 @@ namespace C_Client
 						}
 
 						// Progress text is posted to the UI thread, because this loop runs on a
-						// worker thread.
+						// worker thread. The number is copied first, because the loop variable is
+						// shared by all iterations.
+						int no = i + 1;
 						Application.Current.Dispatcher.BeginInvoke(new ThreadStart(delegate
 						{
 							LocalBusyText = string.Format(
 							   "正在{0}（{1}/{2}）",
 							   "设置本地文件（夹）属性",
-							   i + 1,
+							   no,
 							   list.Count);
 						}));
 

@@ -72,8 +72,9 @@ namespace C_Client
             {
                 if (HelperFunctions.ShowFaultException(ex, "服务端错误"))
                     await MainViewModel.ReconnectAsync();
+                return;
             }
-            catch (Exception ex) { HException.DebugException(ex, "远程查找", MessageBoxImage.Error); }
+            catch (Exception ex) { HException.DebugException(ex, "远程查找", MessageBoxImage.Error); return; }
             finally
             {
                 IsRemoteOperating = false;
@@ -129,8 +130,9 @@ namespace C_Client
             {
                 if (HelperFunctions.ShowFaultException(ex, "服务端错误"))
                     await MainViewModel.ReconnectAsync();
+                return;
             }
-            catch (Exception ex) { HException.DebugException(ex, "远程查找", MessageBoxImage.Error); }
+            catch (Exception ex) { HException.DebugException(ex, "远程查找", MessageBoxImage.Error); return; }
             finally
             {
                 IsRemoteOperating = false;
@@ -316,8 +318,8 @@ namespace C_Client
                         for (int i = 0; i < _maxBlockSizes.Length; ++i)
                         {
                             for (int j = 0; j != _transferringTasks[i].Length; ++j)
-                                if (_transferringTasks[i][j] != null)
-                                    _transferringTasks[i][j].Wait();
+                                try { _transferringTasks[i][j]?.Wait(); }
+                                catch { }
                         }
                     }
                     catch { }

@@ -212,9 +212,15 @@ namespace C_Client
                         {
                             // If the recursive delete is refused, the folder is emptied item by
                             // item, and files that still fail are recorded. The folder delete is
-                            // then retried.
+                            // then retried; if a recorded file still blocks it, the folder stays.
                             DeleteDirectoryRecursively(localDir, unauthorizedAccessFiles);
-                            localDir.Delete(true);
+                            try
+                            {
+                                localDir.Delete(true);
+                            }
+                            catch (UnauthorizedAccessException)
+                            {
+                            }
                         }
                     }
                 }

@@ -734,7 +734,7 @@ namespace C_Client
                 // The finally block also runs on the early returns chosen from the dialogs, so
                 // busy flags and taskbar state are always reset.
                 LocalBusyText = null;
-                bool calcSize = RemoteBusyText == "正在计算文件夹大小";
+                bool calcSize = RemoteBusyText == "正在计算文件（夹）大小";
                 RemoteBusyText = null;
 
                 var settingsViewModel = MainViewModel.SettingsViewModel;

@@ -86,7 +86,7 @@ namespace C_Client
             Button btn = sender as Button;
             UploadingFileEntity entity = btn.DataContext as UploadingFileEntity;
             string caption = btn.ToolTip as string;
-            string folder = System.IO.Path.GetDirectoryName(entity.CompleteSourcePath);
+            string folder = string.IsNullOrEmpty(entity.CompleteSourcePath) ? null : System.IO.Path.GetDirectoryName(entity.CompleteSourcePath);
             if (Directory.Exists(folder))
             {
                 System.Diagnostics.Process.Start(folder);

@@ -30,11 +30,11 @@ namespace C_Client
 			var action = (EFileAction?)null;
 			if (values.Length >= 3)
 			{
-				mtime = (DateTime)values[2];
+				mtime = (DateTime?)values[2];
 			}
 			if (values.Length >= 4)
 			{
-				action = (EFileAction)values[3];
+				action = (EFileAction?)values[3];
 			}
 			// Creation and access times are both required; if either is null the tooltip is empty.
 			if (!ctime.HasValue || !atime.HasValue)

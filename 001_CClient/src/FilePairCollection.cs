@@ -811,9 +811,10 @@ namespace C_Client
                         try
                         {
                             File.Move(oldFullPath, tNewFullPath);
-                            // Same folder-to-"{0}" mapping as remote rename. Note that when the
-                            // long-path prefix was added, the stored path also carries that
-                            // prefix, because the replacement runs on tNewFullPath.
+                            // Same folder-to-"{0}" mapping as remote rename. The long-path prefix
+                            // is only for the move, so it is taken off before the path is stored.
+                            if (tNewFullPath.StartsWith("\\\\?\\"))
+                                tNewFullPath = tNewFullPath.Substring(4);
                             filePair.LocalPath = string.IsNullOrEmpty(subject.DefaultLocalFolderPath) ? tNewFullPath
                                 : tNewFullPath.Replace(subject.DefaultLocalFolderPath + "\\", "{0}\\");
                             success = true;

@@ -221,7 +221,7 @@ namespace C_Client
 		{
 			get
 			{
-				return App.Proxy.Endpoint.Address.Uri.Host == "localhost" || App.Proxy.Endpoint.Address.Uri.Host == "127.0.0.1" || App.Proxy.Endpoint.Address.Uri.Host == "::1";
+				return App.Proxy.Endpoint.Address.Uri.Host == "localhost" || App.Proxy.Endpoint.Address.Uri.Host == "127.0.0.1" || App.Proxy.Endpoint.Address.Uri.Host == "[::1]";
 			}
 		}
 

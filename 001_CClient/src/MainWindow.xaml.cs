@@ -120,7 +120,9 @@ namespace C_Client
                 {
                     response = await App.Proxy.HelloAsync();
                 }
-                catch (CommunicationObjectFaultedException)
+                catch (CommunicationException)
+                { }
+                catch (TimeoutException)
                 { }
                 // A faulted channel leaves the response null, which also leads to a reconnect.
                 if (response != "Hello!")
@@ -148,12 +150,14 @@ namespace C_Client
 
         void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Answering No cancels this close and sets ForceClosing. A later close then skips this
-            // prompt, and Unloaded skips CloseProxy.
-            if (IsAnyBusy && !ForceClosing && MessageBox.Show("后台还在工作，您坚持要退出吗？", HAssembly.Title, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.DefaultDesktopOnly) == MessageBoxResult.No)
+            // Answering No cancels this close. Answering Yes sets ForceClosing, so Unloaded skips
+            // CloseProxy while the background work still runs.
+            if (IsAnyBusy && !ForceClosing)
             {
-                e.Cancel = true;
-                ForceClosing = true;
+                if (MessageBox.Show("后台还在工作，您坚持要退出吗？", HAssembly.Title, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.DefaultDesktopOnly) == MessageBoxResult.No)
+                    e.Cancel = true;
+                else
+                    ForceClosing = true;
             }
         }
 
@@ -278,7 +282,9 @@ namespace C_Client
                 {
                     response = await App.Proxy.HelloAsync();
                 }
-                catch (CommunicationObjectFaultedException)
+                catch (CommunicationException)
+                { }
+                catch (TimeoutException)
                 { }
 
                 if (response != "Hello!")

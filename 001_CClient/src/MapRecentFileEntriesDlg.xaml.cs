@@ -252,8 +252,8 @@ namespace C_Client
 			if (ofd.ShowDialog() != true) return;
 
 			// The picked file is the one that already carries the new name, and it must lie
-			// outside the remote root. The comparison is ordinal and case-sensitive.
-			if (ofd.FileName.StartsWith(TargetRoot))
+			// outside the remote root. The comparison ignores case and stops at a folder boundary.
+			if (ofd.FileName.StartsWith(TargetRoot.TrimEnd('\\') + @"\", StringComparison.OrdinalIgnoreCase))
 			{
 				MessageBox.Show("您可能选错了文件，不应选择远端根路径下的文件！", "添加重命名文件操作", MessageBoxButton.OK, MessageBoxImage.Warning);
 				return;
@@ -315,7 +315,7 @@ namespace C_Client
 			};
 			if (fd.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
 			if (fd.SelectedPath.Length <= 3) return;
-			if (fd.SelectedPath.StartsWith(TargetRoot))
+			if ((fd.SelectedPath + @"\").StartsWith(TargetRoot.TrimEnd('\\') + @"\", StringComparison.OrdinalIgnoreCase))
 			{
 				MessageBox.Show("您可能选错了目录，不应选择远端根路径下的目录！", "添加重命名目录操作", MessageBoxButton.OK, MessageBoxImage.Warning);
 				return;
@@ -488,9 +488,9 @@ namespace C_Client
 			// the written file follows that order.
 			if (!ShowFileList(fileList, fileDict, "保存最近文件项列表")) return;
 
-			// This changes the TargetRoot property itself, so the caller sees the root with a
-			// trailing backslash afterwards.
-			if (!TargetRoot.EndsWith(@"\")) TargetRoot += @"\";
+			// The root is written with a trailing backslash; the TargetRoot property itself is left
+			// unchanged, so a later merge into the same file still matches it.
+			var targetRoot = TargetRoot.EndsWith(@"\") ? TargetRoot : TargetRoot + @"\";
 
 			var head = "# 最近文件项列表规则 v" + cMappingRuleVersion + @"
 # 格式：以“\”结尾的原路径是目录路径；
@@ -505,7 +505,7 @@ namespace C_Client
 # 单端操作从本地映射到远端时，用远端根路径替换所有原路径的盘符部分，目标部分保持不变。此时原路径位于远端，本地部分比远端部分新。
 # 单端操作从远端映射到本地时，如果当前本地目录为空，则保持原路径，否则用本地目录替换原路径的盘符部分。此时原路径位于本地，远端部分比本地部分新。
 
-" + cDefaultTargetRootCaption + TargetRoot;
+" + cDefaultTargetRootCaption + targetRoot;
 			var fileEntryDictLines = new List<string>();
 			foreach (var item in fileList)
 			{

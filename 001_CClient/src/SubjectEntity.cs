@@ -133,7 +133,7 @@ namespace C_Client
             // Sort condition is added before base initialization so the aggregated collection is
             // set up with it in place.
             FilePairs.SortConditions.Add(nameof(FilePairEntity.OrderNo), false);
-            base.Initialize(entityMode);
+            base.Initialize(entityMode, bottomPKValue);
 
             // Name must be 2 to 50 characters; the unique constraint on the class also rejects a
             // name used by another subject.

@@ -151,9 +151,10 @@ namespace C_Client
                     {
                         for (int i = 0; i != lsvFileEntries.SelectedItems.Count; ++i)
                         {
+                            int current = i + 1;
                             Application.Current.Dispatcher.BeginInvoke(new ThreadStart(() =>
                             {
-                                bsiRoot.BusyText = string.Format("正在{0}（{1}/{2}）", caption, i + 1, lsvFileEntries.SelectedItems.Count);
+                                bsiRoot.BusyText = string.Format("正在{0}（{1}/{2}）", caption, current, lsvFileEntries.SelectedItems.Count);
                             }));
                             ServerServiceReference.FileEntryDTO fileEntry = (ServerServiceReference.FileEntryDTO)lsvFileEntries.SelectedItems[i];
                             FileAttributes fa;

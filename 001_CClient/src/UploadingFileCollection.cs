@@ -78,6 +78,7 @@ namespace C_Client
 				((RelayAsyncCommand<object>)LoadCommand).InvalidateCanExecute(false);
 				((RelayCommand<object>)AddCommand).InvalidateCanExecute(false);
 				RemoveSelectionsCommand.InvalidateCanExecute(false);
+				RevertSelectionsCommand.InvalidateCanExecute(false);
 				MoveUpCommand.InvalidateCanExecute(false);
 				MoveDownCommand.InvalidateCanExecute(false);
 				UploadCommand.InvalidateCanExecute(false);

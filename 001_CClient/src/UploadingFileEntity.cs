@@ -89,7 +89,8 @@ namespace C_Client
                             || value.StartsWith("{0}\\")) _SourcePath = value;
                         else
                         {
-                            _SourcePath = value.Replace(header.DefaultSourceFolderPath, "{0}");
+                            _SourcePath = value.StartsWith(header.DefaultSourceFolderPath + "\\", StringComparison.OrdinalIgnoreCase)
+                                ? "{0}" + value.Substring(header.DefaultSourceFolderPath.Length) : value;
                         }
                         this.OnPropertyChanged(nameof(this.SourcePath));
                         // Clear the cache so CompleteSourcePath is rebuilt from the new stored
@@ -121,7 +122,7 @@ namespace C_Client
                     else
                     {
                         // "{0}\a.dll" with default folder "D:\Pub" gives "D:\Pub\a.dll".
-                        _CompleteSourcePath = string.Format(this.SourcePath, header.DefaultSourceFolderPath);
+                        _CompleteSourcePath = header.DefaultSourceFolderPath + this.SourcePath.Substring(3);
                     }
                 }
                 return _CompleteSourcePath;
@@ -158,7 +159,7 @@ namespace C_Client
         {
             // A target path whose file name has no '.' fails validation, so every target carries
             // an extension.
-            if (Path.GetFileName(entity.TargetPath).LastIndexOf('.') == -1) return "目标路径必须包含文件后缀名";
+            if (Path.GetFileName(entity.TargetPath)?.LastIndexOf('.') == -1) return "目标路径必须包含文件后缀名";
             return null;
         }
         EFileStatus _FileStatus;
@@ -209,7 +210,7 @@ namespace C_Client
         /// </summary>
         public async Task<bool> UploadFileAsync(ServerServiceClient proxy)
         {
-            using (FileStream fileStream = new FileStream(this.CompleteSourcePath, FileMode.Open))
+            using (FileStream fileStream = new FileStream(this.CompleteSourcePath, FileMode.Open, FileAccess.Read))
             {
                 this.UploadingProgress = 0;
                 this.UploadingMaximum = fileStream.Length;

@@ -304,7 +304,7 @@ namespace C_Client
 			base.Entity_PropertyChanged(sender, e);
 			if (e.PropertyName == "PasswordHash")
 			{
-				if (!string.IsNullOrEmpty(this.PasswordHash) && this.PasswordHash.Length < cPwd_Max_Len)
+				if (!string.IsNullOrEmpty(this.PasswordHash) && this.PasswordHash.Length < cPwdHash_Len)
 				{
 					if (HelperFunctions.HashCrypto.HashString(this.PasswordHash, ECryptStringFormat.PlainText, EBase64Format.FormattingWithLineBreaks, out string strResult))
 						_PasswordHash = strResult;

@@ -400,12 +400,13 @@ namespace C_Client
                 if (PageSize == 0)
                 {
                     // 既然未分页，自然不须考虑PageIndex，亦不需变更
+                    // With PageSize 0 the list is not paged, so PageIndex is forced to 0 and the
+                    // whole list is asked for again, by the re-entered handler when PageIndex
+                    // changed.
                     if (PageIndex != 0)
                         PageIndex = 0;
-
-                    // With PageSize 0 the list is not paged, so PageIndex is forced to 0 and the
-                    // whole list is asked for again.
-                    await ListCommand_Execute(null);// 调整后的页面大小可能要求显示全部或部分已下载的记录；或者显示还未下载过的记录
+                    else
+                        await ListCommand_Execute(null);// 调整后的页面大小可能要求显示全部或部分已下载的记录；或者显示还未下载过的记录
                 }
                 else if (TotalCount != 0)// 0个记录本来就不够分页，不须考虑PageIndex
                 {
@@ -415,13 +416,14 @@ namespace C_Client
                     if ((TotalCount % PageSize) != 0)
                         ++c;
                     // Clamping PageIndex raises PageIndex again, which re-enters this handler with
-                    // the corrected value before the list below is queried.
+                    // the corrected value and queries the list there, so it is queried here only
+                    // when no clamp was needed.
                     if (PageIndex < 0)
                         PageIndex = 0;
                     else if (PageIndex >= c)
                         PageIndex = c - 1;
-
-                    await ListCommand_Execute(null);
+                    else
+                        await ListCommand_Execute(null);
                 }
 
                 // This waits until the list has been reloaded above, so Services holds the rows of
