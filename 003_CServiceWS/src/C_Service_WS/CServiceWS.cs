@@ -32,7 +32,7 @@ namespace C_Service_WS
                 ExceptionMessages.Append(e.Message);
                 // Each message is made to end in a stop: "Open failed" with inner "Port busy."
                 // gives "Open failed。" and "Port busy." on separate lines.
-                if ((!(e.Message.EndsWith("."))) && (!(e.Message.EndsWith("!"))) && (!(e.Message.EndsWith("。"))))
+                if (!e.Message.EndsWith(".") && !e.Message.EndsWith("!") && !e.Message.EndsWith("。"))
                 {
                     ExceptionMessages.Append("。");
                 }
@@ -55,8 +55,7 @@ namespace C_Service_WS
             }
             catch (Exception ex)
             {
-                var allExceptionMessages = GetAllExceptionMessages(ex);
-                this.EventLog.WriteEntry("OnStart: " + allExceptionMessages, System.Diagnostics.EventLogEntryType.Error);
+                this.EventLog.WriteEntry("OnStart: " + GetAllExceptionMessages(ex), System.Diagnostics.EventLogEntryType.Error);
                 throw; // The control manager is told that the start failed.
             }
         }
