@@ -59,8 +59,7 @@ namespace C_Service_WCF
                 ProviderName = "System.Data.SqlServerCe.4.0"
             };
 
-            var dbProvider = new DbDataProvider(System.Data.SqlServerCe.SqlCeProviderFactory.Instance, connStrSetting.ConnectionString);
-            return dbProvider;
+            return new DbDataProvider(System.Data.SqlServerCe.SqlCeProviderFactory.Instance, connStrSetting.ConnectionString);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace C_Service_WCF
                 "Data Source=" + vDBFilePath + ";Password=" + vPassword, "System.Data.SqlServerCe.4.0");
             // Set before the settings are loaded, because loading goes through this provider
             // factory.
-            Lorrenia.Data.Common.CommonDataProviderFactory.CreateDataProvider = new Func<System.Configuration.ConnectionStringSettings, Lorrenia.Data.IDataProvider>(CreateDataProvider);
+            Lorrenia.Data.Common.CommonDataProviderFactory.CreateDataProvider = CreateDataProvider;
 
             // 从配置库中加载配置参数。
             ProgramSettings.AddOrLoadParameters();

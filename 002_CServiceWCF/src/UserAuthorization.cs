@@ -176,7 +176,7 @@ namespace C_Service_WCF
                     string tDBFilePath = (string)Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Lorrenia\\" + HAssembly.Product + @"\Service", "DBFilePath", null);
                     if (String.IsNullOrEmpty(tDBFilePath))
                     {
-                        tDBFilePath = System.IO.Path.Combine(HAssembly.FolderPath, "C_Service.cdf2");
+                        tDBFilePath = System.IO.Path.Combine(HAssembly.FolderPath, DBConnection.cDB_File_Name);
                     }
                     //
                     this._DBFilePath = tDBFilePath;
@@ -384,10 +384,9 @@ namespace C_Service_WCF
                 DBConnection.ConnectDB(this.DBFilePath, this.DBPassword, ServiceLogger);
                 LoginBM tLoginBM = this.DecryptBM<LoginBM>(sslParm);
                 LoginDTO tLoginDTO = new LoginDTO();
-                (bool? passwordCorrect, bool machineMismatch, UserEntity user) = await this.VerifyAccount(tLoginBM);
+                (bool? passwordCorrect, bool machineMismatch, UserEntity tUser) = await this.VerifyAccount(tLoginBM);
                 tLoginDTO.PasswordCorrect = passwordCorrect;
                 tLoginDTO.MachineDenied = machineMismatch;
-                UserEntity tUser = user;
                 if (tLoginDTO.PasswordCorrect != null && tLoginDTO.PasswordCorrect.Value && !tLoginDTO.MachineDenied)
                 {
                     tLoginDTO.UserId = tUser.Id;
@@ -495,7 +494,7 @@ namespace C_Service_WCF
             string tFilePath = this.DecryptString(sslParm);
             if (tFilePath.Length > 259)
             {
-                throw new FaultException($"新{"配置库"}路径长度不能超过{259}个字符！", new FaultCode(reasonText));
+                throw new FaultException($"新{DBConnection.cDB_Short_Caption}路径长度不能超过259个字符！", new FaultCode(reasonText));
             }
             try
             {
@@ -582,9 +581,9 @@ namespace C_Service_WCF
             return tSSLParm;
         }
 
-        protected SSLParm EncryptDTO<T>(T serverVersionDTO)
+        protected SSLParm EncryptDTO<T>(T dto)
         {
-            string tDTOString = this.Serializer.Serialize(serverVersionDTO);
+            string tDTOString = this.Serializer.Serialize(dto);
             return this.EncryptString(tDTOString);
         }
         #endregion
