@@ -28,7 +28,6 @@ namespace C_Client
         private static readonly object _localLockObject = new object();
         private static readonly object _remoteLockObject = new object();
 
-        // =================
         // 更改远端浏览的排序列标记时
         private void ArrangeRemoteSortingColumns(string columnName)
         {
@@ -133,7 +132,6 @@ namespace C_Client
             OnPropertyChanged(nameof(RemoteSortLastWriteTime));
         }
 
-        // =================
         // 设置远端项属性
         private async Task RemoteSetAttributesCommand_Execute(IList selections)
         {
@@ -181,7 +179,7 @@ namespace C_Client
                     if (_stopRemoteOperation)
                         break;
 
-                    RemoteBusyText = $"正在{"设置远端文件项属性"}（{index + 1}/{selectedItems.Count}）";
+                    RemoteBusyText = $"正在设置远端文件项属性（{index + 1}/{selectedItems.Count}）";
 
                     FileEntryDTO fileEntryDTO = selectedItems[index] as FileEntryDTO;
                     string remoteFileEntryPath = Path.Combine(RemoteDirectoryPath, fileEntryDTO.Name);
@@ -243,7 +241,6 @@ namespace C_Client
             }
         }
 
-        // =================
         // 收藏当前本地目录
         public void LocalAddFavorite(string title)
         {
@@ -263,7 +260,6 @@ namespace C_Client
             FavoriteDirectoryEntity fav = LocalFavorites.Single(x => x.Path == LocalDirectoryPath);
             LocalFavorites.Remove(fav);
         }
-        // =================
         // 收藏当前远端目录
         public void RemoteAddFavorite(string title)
         {
@@ -342,8 +338,6 @@ namespace C_Client
             RemoteFavorites.SelectedItem = entity;
         }
 
-        #region =====================================================================================
-
         // 取消文件传输命令是否可用
         private bool Cancel_PauseTransferingCommand_CanExecute(object parameter)
         {
@@ -391,8 +385,6 @@ namespace C_Client
             }
         }
 
-        #endregion
-
         // 视图加载
         public async Task View_Loaded()
         {
@@ -401,8 +393,6 @@ namespace C_Client
             MainViewModel.SettingsViewModel.PropertyChanged += SettingsViewModel_PropertyChanged;
 
             Type t = GetType();
-
-            #region ==================================================================
 
             if (!string.IsNullOrEmpty(ProgramSettings.FS2LocalSortingColumns))
             {
@@ -427,10 +417,6 @@ namespace C_Client
                 }
             }
 
-            #endregion
-
-            #region ==================================================================
-
             if (!string.IsNullOrEmpty(ProgramSettings.FS2RemoteSortingColumns))
             {
                 foreach (string item in ProgramSettings.FS2RemoteSortingColumns.Split(';'))
@@ -449,13 +435,7 @@ namespace C_Client
                 }
             }
 
-            #endregion
-
-            #region ==================================================================
             LastTransferringEntry = HSSL.JSONSerializer.Deserialize<LastTransferringEntry>(ProgramSettings.LastTransferringEntry);
-            #endregion
-
-            #region ==================================================================
 
             // SynchronizeJumping: 1 means local follows remote, 2 means remote follows local, any
             // other value means neither. SaveSettings writes the same codes.
@@ -464,9 +444,6 @@ namespace C_Client
             else if (ProgramSettings.SynchronizeJumping == 2)
                 RemoteSynchronizeLocal = true;
 
-            #endregion
-
-            #region ==================================================================
             // Each slot pool index has a factor of 2^(index+1): 2, 4, 8 and so on. The semaphore
             // and the task array have that many slots, and each block size is MaxBlockSize divided
             // by the factor, never below 10. For example, with MaxBlockSize 1000 the sizes are
@@ -481,9 +458,7 @@ namespace C_Client
                 if (_maxBlockSizes[index] < 10)
                     _maxBlockSizes[index] = 10;
             }
-            #endregion
 
-            #region ==================================================================
             await MoveOperations.LoadAsync();
             // The loop runs backwards so that RemoveAt does not shift entries that are still to be
             // checked. Entries older than MaxRecentDays are dropped.
@@ -493,9 +468,7 @@ namespace C_Client
                 if (DateTime.Now - moveOperationEntity.OperationTime > TimeSpan.FromDays(MainViewModel.SettingsViewModel.MaxRecentDays))
                     MoveOperations.RemoveAt(index);
             }
-            #endregion
 
-            #region ==================================================================
             await CreateOperations.LoadAsync();
             for (int index = CreateOperations.Count - 1; index != -1; --index)
             {
@@ -503,11 +476,9 @@ namespace C_Client
                 if (DateTime.Now - createOperationEntity.OperationTime > TimeSpan.FromDays(MainViewModel.SettingsViewModel.MaxRecentDays))
                     CreateOperations.RemoveAt(index);
             }
-            #endregion
 
-            #region ==================================================================
-            bool test1 = false;
-            bool test2 = false;
+            bool localFavoriteRemoved = false;
+            bool remoteFavoriteRemoved = false;
             await LocalFavorites.LoadAsync();
             // Only the last favourite with an empty path is removed, because of the break. Any
             // further empty entries stay until a later load.
@@ -516,7 +487,7 @@ namespace C_Client
                 if (LocalFavorites[index].Path == string.Empty)
                 {
                     LocalFavorites.RemoveAt(index);
-                    test1 = true;
+                    localFavoriteRemoved = true;
                     break;
                 }
             }
@@ -526,23 +497,20 @@ namespace C_Client
                 if (RemoteFavorites[index].Path == string.Empty)
                 {
                     RemoteFavorites.RemoveAt(index);
-                    test2 = true;
+                    remoteFavoriteRemoved = true;
                     break;
                 }
             }
             // A favourite list is saved again only if an entry was removed from it.
-            if (test1)
+            if (localFavoriteRemoved)
                 await LocalFavorites.SaveAsync();
-            if (test2)
+            if (remoteFavoriteRemoved)
                 await RemoteFavorites.SaveAsync();
-            #endregion
 
-            #region ==================================================================
             // The initial navigation runs after the favourites are loaded, so each pane's
             // favourite flag can match its starting folder.
             await LocalGoTo(true, false);
             await RemoteGoTo(true, false);
-            #endregion
         }
 
         public void SaveSettings()
@@ -551,56 +519,43 @@ namespace C_Client
             // must not use them afterwards.
             MainViewModel.SettingsViewModel.PropertyChanged -= SettingsViewModel_PropertyChanged;
 
-            #region ==================================================================
             // The dictionary is written back in the same "Key,Bool;..." form that View_Loaded
             // parses. An empty dictionary is saved as an empty string, which loading skips.
-            string[] array = new string[LocalSortingColumns.Count];
-            LocalSortingColumns.Keys.CopyTo(array, 0);
-            string[] array2 = new string[LocalSortingColumns.Count];
-            for (int index = 0; index != array.Length; ++index)
+            string[] keys = new string[LocalSortingColumns.Count];
+            LocalSortingColumns.Keys.CopyTo(keys, 0);
+            string[] pairs = new string[LocalSortingColumns.Count];
+            for (int index = 0; index != keys.Length; ++index)
             {
-                string key = array[index];
-                string value = $"{key},{(bool)LocalSortingColumns[key]}";
-                array2[index] = value;
+                string key = keys[index];
+                pairs[index] = $"{key},{(bool)LocalSortingColumns[key]}";
             }
-            ProgramSettings.FS2LocalSortingColumns = string.Join(";", array2);
-            #endregion
+            ProgramSettings.FS2LocalSortingColumns = string.Join(";", pairs);
 
-            #region ==================================================================
-            array = new string[RemoteSortingColumns.Count];
-            RemoteSortingColumns.Keys.CopyTo(array, 0);
-            array2 = new string[RemoteSortingColumns.Count];
-            for (int index = 0; index != array.Length; ++index)
+            keys = new string[RemoteSortingColumns.Count];
+            RemoteSortingColumns.Keys.CopyTo(keys, 0);
+            pairs = new string[RemoteSortingColumns.Count];
+            for (int index = 0; index != keys.Length; ++index)
             {
-                string key = array[index];
-                string value = $"{key},{(bool)RemoteSortingColumns[key]}";
-                array2[index] = value;
+                string key = keys[index];
+                pairs[index] = $"{key},{(bool)RemoteSortingColumns[key]}";
             }
-            ProgramSettings.FS2RemoteSortingColumns = string.Join(";", array2);
-            #endregion
+            ProgramSettings.FS2RemoteSortingColumns = string.Join(";", pairs);
 
-            #region ==================================================================
             ProgramSettings.LastTransferringEntry = HSSL.JSONSerializer.Serialize(LastTransferringEntry);
-            #endregion
 
-            #region ==================================================================
             if (LocalSynchronizeRemote)
                 ProgramSettings.SynchronizeJumping = 1;
             else if (RemoteSynchronizeLocal)
                 ProgramSettings.SynchronizeJumping = 2;
             else
                 ProgramSettings.SynchronizeJumping = 0;
-            #endregion
 
-            #region ==================================================================
             // Only the semaphores need disposing; the task arrays hold no unmanaged handles.
             for (int index = 0; index != _maxBlockSizes.Length; ++index)
             {
                 _emptySlots[index].Dispose();
             }
-            #endregion
 
-            #region ==================================================================
             // Saving is synchronous because this runs during shutdown, when an awaited save might
             // not finish.
             var tuple = MoveOperations.SaveSync();
@@ -609,7 +564,6 @@ namespace C_Client
             tuple = CreateOperations.SaveSync();
             if (!tuple.Check())
                 tuple.ReportFailure();
-            #endregion
         }
 
         // 属性值更改后
@@ -700,7 +654,6 @@ namespace C_Client
             }
         }
 
-        // =================
         // 当本地条目集合属性“Count”更改后
         private void LocalFileEntries_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -739,7 +692,6 @@ namespace C_Client
         }
     }
 
-    // =================
     // 登录信息
     public class LoginInfo
     {

@@ -590,10 +590,10 @@ namespace C_Client
                 return result;
             }
 
-            System.IO.FileSystemInfo[] diaFileSystemInfos;
+            System.IO.FileSystemInfo[] fileSystemInfos;
             try
             {
-                diaFileSystemInfos = currentDirectory.GetFileSystemInfos();
+                fileSystemInfos = currentDirectory.GetFileSystemInfos();
             }
             catch (System.IO.IOException ex)
             {
@@ -617,15 +617,15 @@ namespace C_Client
             // An empty or missing lastEntryName starts at the first entry. Otherwise entries are
             // skipped until lastEntryName is met, and that entry is skipped too, so the previous
             // hit is not returned again.
-            bool found1 = string.IsNullOrEmpty(lastEntryName) ? true : false;
+            bool lastEntryFound = string.IsNullOrEmpty(lastEntryName);
             List<System.IO.DirectoryInfo> subDirs = new List<System.IO.DirectoryInfo>();
-            foreach (System.IO.FileSystemInfo diaFileSystemInfo in diaFileSystemInfos)
+            foreach (System.IO.FileSystemInfo fileSystemInfo in fileSystemInfos)
             {
-                if (diaFileSystemInfo is System.IO.FileInfo)
+                if (fileSystemInfo is System.IO.FileInfo)
                 {
                     if (bm.FindFile)
                     {
-                        System.IO.FileInfo fileInfo = diaFileSystemInfo as System.IO.FileInfo;
+                        System.IO.FileInfo fileInfo = fileSystemInfo as System.IO.FileInfo;
                         // Hidden files are skipped unless FindHiddenItems is set. Files that are
                         // both hidden and system are always skipped.
                         if (!bm.FindHiddenItems && fileInfo.Attributes.HasFlag(System.IO.FileAttributes.Hidden)
@@ -637,13 +637,13 @@ namespace C_Client
                         // The resume point is matched only among entries of the kinds being
                         // searched. If lastEntryName is a file and FindFile is off, it is never
                         // met, and nothing in this folder can hit.
-                        if (!found1)
+                        if (!lastEntryFound)
                         {
                             if (fileInfo.Name != lastEntryName)
                             {
                                 continue;
                             }
-                            found1 = true;
+                            lastEntryFound = true;
                             continue;
                         }
                         if (IsTargetHit(fileInfo, bm))
@@ -656,7 +656,7 @@ namespace C_Client
                 }
                 else
                 {
-                    System.IO.DirectoryInfo di = diaFileSystemInfo as System.IO.DirectoryInfo;
+                    System.IO.DirectoryInfo di = fileSystemInfo as System.IO.DirectoryInfo;
                     // Folders that are both hidden and system are neither matched nor searched
                     // into.
                     if (di.Attributes.HasFlag(System.IO.FileAttributes.Hidden)
@@ -673,18 +673,18 @@ namespace C_Client
                         {
                             continue;
                         }
-                        if (!found1)
+                        if (!lastEntryFound)
                         {
                             if (di.Name != lastEntryName)
                             {
                                 continue;
                             }
-                            found1 = true;
+                            lastEntryFound = true;
                             continue;
                         }
-                        if (IsTargetHit(diaFileSystemInfo, bm))
+                        if (IsTargetHit(fileSystemInfo, bm))
                         {
-                            result.Path = diaFileSystemInfo.FullName;
+                            result.Path = fileSystemInfo.FullName;
                             result.Directory_File = false;
                             break;
                         }

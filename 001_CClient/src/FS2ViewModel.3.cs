@@ -88,8 +88,7 @@ namespace C_Client
             // folder.
             LocalLastSubDirPath = LocalDirectoryPath = directory_path;
             UpdateLocalDirectoryPath.Invoke(false);
-            var boolean = await LocalGoTo(true, false);
-            if (boolean)
+            if (await LocalGoTo(true, false))
             {
                var name = Path.GetFileName(findEntryResult.Path);
                // Both the kind and the name must match, so a file and a folder with the same name
@@ -344,24 +343,24 @@ namespace C_Client
 
          var stopWatch = new Stopwatch();
          stopWatch.Start();
-         var list1 = new List<FileInfo>();
-         var list2 = new List<FileInfo>();
+         var largeFiles = new List<FileInfo>();
+         var smallFiles = new List<FileInfo>();
          var n_max_block_size_slowly = MainViewModel.MaxBlockSize;
          foreach (var fileInfo in files)
          {//将大文件（不少于单个块大小）和一组多个小文件（小于单个块大小）区分开
             if (fileInfo.Length >= n_max_block_size_slowly)
             {
-               list1.Add(fileInfo);
+               largeFiles.Add(fileInfo);
             }
             else
             {
-               list2.Add(fileInfo);
+               smallFiles.Add(fileInfo);
             }
          }
 
          //决定槽位——确定并发量：这两个容量最大的List一起被无缝传输，量越小并发量越少，量越大并发量越大
          int performed_n;
-         if (list2.Count == 0)
+         if (smallFiles.Count == 0)
          {//这个容量最大的List没有小文件
             performed_n = 0;
          }
@@ -369,7 +368,7 @@ namespace C_Client
          {
             // If all small files together take at most 1.5 × MaxBlockSize bytes, they use the last
             // slot.
-            var backing_storage = list2.Sum(x => x.Length);
+            var backing_storage = smallFiles.Sum(x => x.Length);
             n_max_block_size_slowly = (int)(MainViewModel.MaxBlockSize * 1.5);
             if (backing_storage <= n_max_block_size_slowly)
             {//每次只读取少量内容占用极少内存，所以每个任务都以最大并发量1运行，最后升降槽位
@@ -384,7 +383,7 @@ namespace C_Client
                {
                   var exponent1 = Math.Pow(2, performed_n + 1);
                   var exponent2 = Math.Pow(2, performed_n + 2);
-                  if (exponent1 <= list2.Count && list2.Count < exponent2)
+                  if (exponent1 <= smallFiles.Count && smallFiles.Count < exponent2)
                   {
                      break;
                   }
@@ -399,7 +398,7 @@ namespace C_Client
          }
 
          stopWatch.Stop();
-         return new Tuple<int, FileInfo[], FileInfo[]>(performed_n, list1.ToArray(), list2.ToArray());
+         return new Tuple<int, FileInfo[], FileInfo[]>(performed_n, largeFiles.ToArray(), smallFiles.ToArray());
       }
 
       /// <summary>
@@ -444,8 +443,7 @@ namespace C_Client
             {
                return;
             }
-            var x_parm_createDirectory = HSSL.EncryptString<ServerServiceReference.SSLParm>(remoteDirPath);
-            await Proxy.CreateDirectoryAsync(x_parm_createDirectory);
+            await Proxy.CreateDirectoryAsync(HSSL.EncryptString<ServerServiceReference.SSLParm>(remoteDirPath));
 
             var localDirectory = new DirectoryInfo(localDirPath);
             var bm = new ServerServiceReference.SetFileEntryAttributesBM()
@@ -453,8 +451,7 @@ namespace C_Client
                Attributes = localDirectory.Attributes,
                FullPath = remoteDirPath,
             };
-            var x_parm_SetFile = HSSL.EncryptBM<ServerServiceReference.SetFileEntryAttributesBM, ServerServiceReference.SSLParm>(bm);
-            await Proxy.SetFileEntryAttributesAsync(x_parm_SetFile);
+            await Proxy.SetFileEntryAttributesAsync(HSSL.EncryptBM<ServerServiceReference.SetFileEntryAttributesBM, ServerServiceReference.SSLParm>(bm));
          }
 
          // A null result means the run was cancelled during enumeration or deletion. Mapping mode
@@ -567,11 +564,11 @@ namespace C_Client
                // running task being overwritten.
                await Task.Run(_emptySlots[slotIndex].WaitOne);
                int taskIndex = -1;
-               for (int i2 = 0; i2 != _transferringTasks[slotIndex].Length; i2++)
+               for (int j = 0; j != _transferringTasks[slotIndex].Length; j++)
                {
-                  if (_transferringTasks[slotIndex][i2] == null)
+                  if (_transferringTasks[slotIndex][j] == null)
                   {
-                     taskIndex = i2;
+                     taskIndex = j;
                      break;
                   }
                }

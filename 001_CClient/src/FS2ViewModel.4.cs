@@ -158,7 +158,7 @@ namespace C_Client
                         // Each block first waits on the resume signal on a pool thread, so a pause
                         // blocks here between blocks without freezing the UI thread; cancellation
                         // is checked only after the wait returns.
-                        await Task.Run<bool>(ResumeTransferringSignal.WaitOne);
+                        await Task.Run(ResumeTransferringSignal.WaitOne);
                         if (CancelTransferring)
                         {
                             return true;
@@ -177,7 +177,7 @@ namespace C_Client
                         await fileStream.ReadAsync(data, 0, readCount);
                         // Only the first block creates or overwrites the remote file; every later
                         // block appends to it, so blocks must go out in file order.
-                        bm.Create_Append = uploaded > 0 ? true : false;
+                        bm.Create_Append = uploaded > 0;
                         var ssl = HSSL.EncryptBM<ServerServiceReference.UploadFileBM, ServerServiceReference.SSLParm>(bm);
                         await Proxy.UploadFileAsync(ssl, data);
                         // The counter advances by a full block even for the short last block, so
@@ -373,7 +373,7 @@ namespace C_Client
 
                         byte[] data = new byte[readCount];
                         fileStream.Read(data, 0, readCount);
-                        bm.Create_Append = uploaded > 0 ? true : false;
+                        bm.Create_Append = uploaded > 0;
                         var ssl = HSSL.EncryptBM<ServerServiceReference.UploadFileBM, ServerServiceReference.SSLParm>(bm);
                         Proxy.UploadFile(ssl, data);
                         uploaded += _maxBlockSizes[slotTypeIndex];
@@ -447,7 +447,7 @@ namespace C_Client
         private void GetRecentModifiedFiles(List<ServerServiceReference.FileEntryDTO> recentFiles)
         {
             DirectoryInfo dirInfo = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Recent));
-            FileInfo[] lnkFilePaths = dirInfo.GetFiles("*.lnk");
+            FileInfo[] lnkFiles = dirInfo.GetFiles("*.lnk");
             WshShell wshShell = new WshShell();
 
             HashSet<string> recentFileEntries = new HashSet<string>();
@@ -456,12 +456,12 @@ namespace C_Client
             // An item counts as recent if it was created or written after this cutoff. For
             // folders, a recent access time also counts.
             DateTime endTime = DateTime.Now - TimeSpan.FromDays(MainViewModel.SettingsViewModel.RecentMappingDays);
-            foreach(FileInfo lnkFilePath in lnkFilePaths)
+            foreach(FileInfo lnkFile in lnkFiles)
             {
                 string realFilePath;  
                 try
                 {
-                    realFilePath = ((IWshShortcut)(wshShell.CreateShortcut(lnkFilePath.FullName))).TargetPath;
+                    realFilePath = ((IWshShortcut)(wshShell.CreateShortcut(lnkFile.FullName))).TargetPath;
                 }
                 catch
                 {
@@ -490,10 +490,10 @@ namespace C_Client
                     fileEntryDTO.InitFileAction();
                     // The key joins the path and the action, so one path can appear once for each
                     // action. Files and folders are deduplicated separately.
-                    string recentDirEntryKey = fileEntryDTO.Name + ":" + fileEntryDTO.FileAction.ToString();
-                    if (!recentFileEntries.Contains(recentDirEntryKey))
+                    string recentFileEntryKey = fileEntryDTO.Name + ":" + fileEntryDTO.FileAction.ToString();
+                    if (!recentFileEntries.Contains(recentFileEntryKey))
                     {
-                        recentFileEntries.Add(recentDirEntryKey);
+                        recentFileEntries.Add(recentFileEntryKey);
                         recentFiles.Add(fileEntryDTO);
                     }
                 }
@@ -678,10 +678,10 @@ namespace C_Client
             LocalSetPaths(selectedEntries, mapRecentFilesDlg.TargetRoot);
             await LocalMapRecentFilesAsync(selectedEntries, mapRecentFilesDlg.TargetRoot);
 
-            string savedFilePath = Path.GetDirectoryName(mapRecentFilesDlg.SaveFilePath);
+            string saveFileDirPath = Path.GetDirectoryName(mapRecentFilesDlg.SaveFilePath);
             // The remote view refreshes when it is below a drive root or is the directory of the
             // save file.
-            if (RemoteDirectoryPath.Length > 3 || RemoteDirectoryPath == savedFilePath)
+            if (RemoteDirectoryPath.Length > 3 || RemoteDirectoryPath == saveFileDirPath)
             {
                 await RemoteGoTo(false, false);
             }

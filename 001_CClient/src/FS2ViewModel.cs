@@ -34,8 +34,7 @@ namespace C_Client
 			{
 				if (_MainViewModel == null)
 				{
-					var App = Application.Current as App;
-					_MainViewModel = App.MainWindow.DataContext as MainViewModel;
+					_MainViewModel = (Application.Current as App).MainWindow.DataContext as MainViewModel;
 				}
 				return _MainViewModel;
 			}
