@@ -51,7 +51,7 @@ namespace C_Client
 			try
 			{
 				var calculatingEntries = new List<FileEntryDTO>();
-				var calculatingEntries2 = new List<FileEntryDTO>();
+				var remoteCalculatingEntries = new List<FileEntryDTO>();
 				// A null Size means the size is not yet known. Create and Modify entries are sized on
 				// the local side, and Move entries on the remote side. Remove and Rename entries
 				// are never sized here.
@@ -68,7 +68,7 @@ namespace C_Client
 								calculatingEntries.Add(recentEntry);
 								break;
 							case EFileAction.Move:
-								calculatingEntries2.Add(recentEntry);
+								remoteCalculatingEntries.Add(recentEntry);
 								break;
 						}
 					}
@@ -84,12 +84,12 @@ namespace C_Client
 				// A stop request during either size pass ends the run before any server call is
 				// made. The finally block still clears the busy state.
 				if (_stopLocalOperation) { return; }
-				if (calculatingEntries2.Count != 0)
+				if (remoteCalculatingEntries.Count != 0)
 				{
 					RemoteBusyText = "正在计算文件（夹）大小";
 					mw.TaskbarItemInfo.ProgressState = TaskbarItemProgressState.Indeterminate;
 					mw.TaskbarItemInfo.Description = RemoteBusyText;
-					await Task.Factory.StartNew(RemoteParallelCalculateSizes2, calculatingEntries2);
+					await Task.Factory.StartNew(RemoteParallelCalculateSizes2, remoteCalculatingEntries);
 				}
 				if (_stopLocalOperation) { return; }
 
@@ -205,14 +205,13 @@ namespace C_Client
 									// A false result marks the target as inaccessible. The
 									// attributes are read from the local path held in Name.
 									var f = new FileInfo(recentEntry.Name);
-									var tmp = new FileEntryDTO { OrderNo = recentEntry.OrderNo, Attributes = f.Attributes, FullPath = recentEntry.TargetPath };
-									unauthorizedAccessFiles.Add(tmp);
+									unauthorizedAccessFiles.Add(new FileEntryDTO { OrderNo = recentEntry.OrderNo, Attributes = f.Attributes, FullPath = recentEntry.TargetPath });
 								}
 							}
 							else
 							{
-								var dir = await Proxy.Move_CopyDirectoryAsync(bmParm);
-								if (dir == null)
+								var exist = await Proxy.Move_CopyDirectoryAsync(bmParm);
+								if (exist == null)
 								{
 									bmParm = HSSL.EncryptString<SSLParm>(bmObj.NewPath);
 									var attributes = await Proxy.GetDirectoryAttributesAsync(bmParm);
@@ -225,11 +224,10 @@ namespace C_Client
 										}
 									}
 								}
-								else if (dir == false)
+								else if (exist == false)
 								{
 									var f = new FileInfo(recentEntry.Name);
-									var tmp = new FileEntryDTO { OrderNo = recentEntry.OrderNo, Attributes = f.Attributes, FullPath = recentEntry.TargetPath };
-									unauthorizedAccessFiles.Add(tmp);
+									unauthorizedAccessFiles.Add(new FileEntryDTO { OrderNo = recentEntry.OrderNo, Attributes = f.Attributes, FullPath = recentEntry.TargetPath });
 								}
 							}
 						}
@@ -258,17 +256,17 @@ namespace C_Client
 						else
 						{
 							var localRoot = Path.GetDirectoryName(recentEntry.Name);
-							var bkTargetRoot = Path.GetDirectoryName(recentEntry.TargetPath);
+							var remoteParentDirPath = Path.GetDirectoryName(recentEntry.TargetPath);
 							// Name is overwritten with the target's leaf name, so after this point
 							// the entry no longer holds its local source path.
 							recentEntry.Name = Path.GetFileName(recentEntry.TargetPath);
 							if (!recentEntry.Directory_File)
 							{
-								await UploadDirectoryAsync(localRoot, bkTargetRoot, recentEntry.Name, unauthorizedAccessFiles, "本地映射最近文件项到远端");
+								await UploadDirectoryAsync(localRoot, remoteParentDirPath, recentEntry.Name, unauthorizedAccessFiles, "本地映射最近文件项到远端");
 							}
 							else
 							{
-								await UploadFileAsync(localRoot, bkTargetRoot, recentEntry, unauthorizedAccessFiles, "本地映射最近文件项到远端");
+								await UploadFileAsync(localRoot, remoteParentDirPath, recentEntry, unauthorizedAccessFiles, "本地映射最近文件项到远端");
 							}
 						}
 					}
@@ -343,8 +341,7 @@ namespace C_Client
 				return;
 			}
 
-			var entriesToProcess = dlg.RecentFileEntries.ToArray();
-			await LocalMapRecentFilesAsync(entriesToProcess, targetRoot);
+			await LocalMapRecentFilesAsync(dlg.RecentFileEntries.ToArray(), targetRoot);
 			// The remote listing is refreshed only when a remote directory is open.
 			if (!string.IsNullOrEmpty(RemoteDirectoryPath))
 			{
@@ -362,12 +359,12 @@ namespace C_Client
 				// The rate is the transferred share of the byte total summed before the loop, and
 				// the label shows it in per mille, so 0.25 of the total appears as "250.0‰".
 				var rate = _totalTransferredSize / _totalTransferringSize;
-				var rateI = rate * 1000;
-				LocalBusyText = string.Format("{0:F1}‰", rateI);
+				var permillage = rate * 1000;
+				LocalBusyText = string.Format("{0:F1}‰", permillage);
 				RemoteBusyText = "正在" + caption;
 				var mw = Application.Current.MainWindow as MainWindow;
-				var progressI = caption.Contains("映射") ? "映射" : "上传";
-				mw.TaskbarItemInfo.Description = string.Format("正在本地{0}（{1:F1}‰）", progressI, rateI);
+				var subCaption = caption.Contains("映射") ? "映射" : "上传";
+				mw.TaskbarItemInfo.Description = string.Format("正在本地{0}（{1:F1}‰）", subCaption, permillage);
 				mw.TaskbarItemInfo.ProgressValue = rate;
 			}));
 		}
@@ -445,8 +442,7 @@ namespace C_Client
 				dlg.MinLength = 1;
 				dlg.MaxLength = 255;
 			}
-			var dlgRslt = dlg.ShowDialog();
-			if (!dlgRslt.GetValueOrDefault())
+			if (!dlg.ShowDialog().GetValueOrDefault())
 			{
 				return;
 			}

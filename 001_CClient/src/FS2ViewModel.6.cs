@@ -233,20 +233,20 @@ namespace C_Client
 					bool issameDisk = path.Substring(0, 3) == LocalDirectoryPath.Substring(0, 3);
 					path = cVL_Prefix + path;
 					DirectoryInfo dirInfo = new DirectoryInfo(path);
-					int num;
+					int dirFileCount;
 					if(LocalCut_Copy == false && issameDisk == true)
 					{
-						num = 0;
+						dirFileCount = 0;
 					}
 					else
 					{
-						num = LocalCountFileEntries(dirInfo);
+						dirFileCount = LocalCountFileEntries(dirInfo);
 					}				
-					if (num == -1)
+					if (dirFileCount == -1)
 					{
 						return -1;
 					}
-					count += num;
+					count += dirFileCount;
 				}
 				else
 				{
@@ -287,19 +287,19 @@ namespace C_Client
 			}
 
 			DirectoryInfo[] dirInfos = dirInfo.GetDirectories();
-			foreach (DirectoryInfo dirInfo2 in dirInfos)
+			foreach (DirectoryInfo subDirInfo in dirInfos)
 			{
 				if (_stopLocalOperation == true)
 				{
 					return -1;
 				}
 
-				int num = LocalCountFileEntries(dirInfo2);
-				if (num == -1)
+				int subCount = LocalCountFileEntries(subDirInfo);
+				if (subCount == -1)
 				{
-					return num;
+					return subCount;
 				}
-				count += num;
+				count += subCount;
 			}
 
 			return count;
@@ -373,14 +373,14 @@ namespace C_Client
 				return -1;
 			}
 
-			bool flag = false;
+			bool needsTransfer = false;
 
 			if (File.Exists(targetFilePath))
 			{
 				FileInfo targetFile = new FileInfo(targetFilePath);
 				if (sourceFile.Length != targetFile.Length || sourceFile.LastWriteTime != targetFile.LastWriteTime)
 				{
-					flag = true;
+					needsTransfer = true;
 				}
 				else
 				{
@@ -392,7 +392,7 @@ namespace C_Client
 			}
 			else
 			{
-				flag = true;
+				needsTransfer = true;
 			}
 
 			// Progress is 1-based, e.g. the third of 10 files shows "(3/10)".
@@ -402,7 +402,7 @@ namespace C_Client
 					currentCount + 1,
 					totalCount);
 
-			if (flag)
+			if (needsTransfer)
 			{
 				string t = sourceFile.FullName + " (" + HFile.GetSizeForHumanReading(sourceFile.Length) + ")";
 				CurrentTransferingEntry = t.Substring(cVL_Prefix.Length);
@@ -685,11 +685,9 @@ namespace C_Client
 		{
 			// Going up is offered only for a drive path such as "C:\...". The empty path is the
 			// home view.
-			bool flag = !string.IsNullOrEmpty(LocalDirectoryPath) &&
+			return !string.IsNullOrEmpty(LocalDirectoryPath) &&
 				LocalDirectoryPath.Length >= 2 &&
 				LocalDirectoryPath[1] == ':';
-
-			return flag;
 		}
 
 		private async Task LocalGoUpCommand_Execute(object parameter)
@@ -718,10 +716,8 @@ namespace C_Client
 		/// </summary>
 		private bool LocalGoBackCommand_CanExecute(object parameter)
 		{
-			bool flag = LocalDirectoryHistory.Count > 0 &&
+			return LocalDirectoryHistory.Count > 0 &&
 				LocalHistoryCurrentIndex > 0;
-
-			return flag;
 		}
 
 		private async Task LocalGoBackCommand_Execute(object parameter)
@@ -754,9 +750,7 @@ namespace C_Client
 
 		private bool LocalGoForwardCommand_CanExecute(object parameter)
 		{
-			bool flag = LocalDirectoryHistory.Count > 0 && LocalHistoryCurrentIndex < LocalDirectoryHistory.Count - 1;
-
-			return flag;
+			return LocalDirectoryHistory.Count > 0 && LocalHistoryCurrentIndex < LocalDirectoryHistory.Count - 1;
 		}
 
 		private async Task LocalGoForwardCommand_Execute(object parameter)
@@ -788,9 +782,7 @@ namespace C_Client
 
 		private bool LocalGoHomeCommand_CanExecute(object parameter)
 		{
-			bool flag = !string.IsNullOrEmpty(LocalDirectoryPath);
-
-			return flag;
+			return !string.IsNullOrEmpty(LocalDirectoryPath);
 		}
 
 		private async Task LocalGoHomeCommand_Execute(object parameter)

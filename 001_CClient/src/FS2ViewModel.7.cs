@@ -424,16 +424,16 @@ namespace C_Client
             sslParm = await Proxy.GetDirectoryAttributesAsync(sslParm);
             if (sslParm == null)
                 throw new SystemException("远端目录“" + remoteDirPath + "”不存在！");
-            FileEntryDTO attrsFactory = HSSL.DecryptDTO<FileEntryDTO>(sslParm);
+            FileEntryDTO remoteDirEntry = HSSL.DecryptDTO<FileEntryDTO>(sslParm);
             // The server's times are turned into local time before they are applied.
-            attrsFactory.LastWriteTime = TimeZone.CurrentTimeZone.ToLocalTime(attrsFactory.LastWriteTime);
-            attrsFactory.LastAccessTime = TimeZone.CurrentTimeZone.ToLocalTime(attrsFactory.LastAccessTime);
-            attrsFactory.CreationTime = TimeZone.CurrentTimeZone.ToLocalTime(attrsFactory.CreationTime);
+            remoteDirEntry.LastWriteTime = TimeZone.CurrentTimeZone.ToLocalTime(remoteDirEntry.LastWriteTime);
+            remoteDirEntry.LastAccessTime = TimeZone.CurrentTimeZone.ToLocalTime(remoteDirEntry.LastAccessTime);
+            remoteDirEntry.CreationTime = TimeZone.CurrentTimeZone.ToLocalTime(remoteDirEntry.CreationTime);
             DirectoryInfo di = new DirectoryInfo(localDirPath);
             // Attributes are written only when they differ, which avoids a needless file-system
             // write.
-            if (di.Attributes != attrsFactory.Attributes)
-                di.Attributes = attrsFactory.Attributes;
+            if (di.Attributes != remoteDirEntry.Attributes)
+                di.Attributes = remoteDirEntry.Attributes;
             var tuple = await TryDeleteLocalEntries(remoteDirPath, localDirPath, unauthorizedAccessFiles, caption.Contains("映射"));
             // A null tuple ends this directory early, without downloading its files or subfolders.
             if (tuple == null) return;
@@ -443,9 +443,9 @@ namespace C_Client
             #region 并发优化算法（数据集划分 + 并发任务调度）
 
             byte workCount = 0;
-            var tuple1 = DivideFilesThenDeterminSlotIndex(files);
-            int slotIndex = tuple1.Item1;
-            List<FileEntryDTO> serialFiles = tuple1.Item2, parallelFiles = tuple1.Item3;
+            var slotDivision = DivideFilesThenDeterminSlotIndex(files);
+            int slotIndex = slotDivision.Item1;
+            List<FileEntryDTO> serialFiles = slotDivision.Item2, parallelFiles = slotDivision.Item3;
             // -1 puts the progress display in a special state while parallel tasks run out of
             // order. It is set back to 0 once scheduling ends.
             if (slotIndex != -1) ProgressPermillage = -1;
@@ -509,8 +509,8 @@ namespace C_Client
                     // was still taken. The signal and the task array have got out of step.
                     if (taskIndex == -1)
                         throw new InvalidProgramException($"taskIndex == -1!\r\nlocalDirPath: {localDirPath}\r\nremoteDirPath: {remoteDirPath}\r\ndirName: {dirName}");
-                    var tuple2 = new Tuple<int, int, string, string, FileEntryDTO, string, List<FileEntryDTO>>(slotIndex, taskIndex, localDirPath, remoteDirPath, file, caption, unauthorizedAccessFiles);
-                    var task = new Task(DownloadFileSync, tuple2);
+                    var taskState = new Tuple<int, int, string, string, FileEntryDTO, string, List<FileEntryDTO>>(slotIndex, taskIndex, localDirPath, remoteDirPath, file, caption, unauthorizedAccessFiles);
+                    var task = new Task(DownloadFileSync, taskState);
                     // The task is stored before it starts. This lets the drain loop in
                     // RemoteDownloadAsync wait on it even if it finishes at once.
                     _transferringTasks[slotIndex][taskIndex] = task;

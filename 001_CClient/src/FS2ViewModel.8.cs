@@ -28,13 +28,13 @@ namespace C_Client
             var mw = (MainWindow)Application.Current.MainWindow;
             mw.TaskbarItemInfo.Description = LocalBusyText = "正在计数远端目录下的条目：\r\n" + remoteDirPath;
             mw.TaskbarItemInfo.ProgressState = TaskbarItemProgressState.Indeterminate;
-            var o = HSSL.EncryptBM<CountDirectoryEntriesBM, SSLParm>(new CountDirectoryEntriesBM
+            var sslParm = HSSL.EncryptBM<CountDirectoryEntriesBM, SSLParm>(new CountDirectoryEntriesBM
             {
                 DirectoryPath = remoteDirPath,
                 ShowHiddenEntries = RemoteShowHiddenEntries,
                 ListType = EDirectoryListType.Directory | EDirectoryListType.File
             });
-            var totalCount = await Proxy.CountDirectoryEntriesAsync(o);
+            var totalCount = await Proxy.CountDirectoryEntriesAsync(sslParm);
             mw.TaskbarItemInfo.Description = null;
             mw.TaskbarItemInfo.ProgressState = TaskbarItemProgressState.Normal;
             // A count of -1 means the remote folder does not exist, which aborts the whole run
@@ -69,10 +69,10 @@ namespace C_Client
                 }
                 LocalBusyText = $"正在获取远端条目（{i}/{totalCount}）";
                 bm.StartIndex = i;
-                o = HSSL.EncryptBM<ListDirectoryBM, SSLParm>(bm);
-                o = await Proxy.ListDirectoryAsync(o);
-                FileEntryDTO[] l = HSSL.DecryptDTO<FileEntryDTO[]>(o, false);
-                foreach (var remoteFileEntry in l)
+                sslParm = HSSL.EncryptBM<ListDirectoryBM, SSLParm>(bm);
+                sslParm = await Proxy.ListDirectoryAsync(sslParm);
+                FileEntryDTO[] pageEntries = HSSL.DecryptDTO<FileEntryDTO[]>(sslParm, false);
+                foreach (var remoteFileEntry in pageEntries)
                 {
                     await Task.Run(ResumeTransferringSignal.WaitOne);
                     if (CancelTransferring)
@@ -107,9 +107,9 @@ namespace C_Client
                 List<DirectoryInfo> localDirs = null;
                 // This is the overall progress shown while reading local items. For example, 30 of
                 // 120 units transferred gives 250‰.
-                double processPercent = _totalTransferredSize / _totalTransferringSize * 1000;
+                double processPermillage = _totalTransferredSize / _totalTransferringSize * 1000;
                 LocalBusyText = "正在获取本地条目";
-                RemoteBusyText = $"{processPercent:F1}‰";
+                RemoteBusyText = $"{processPermillage:F1}‰";
                 // The local listing runs off the UI thread because a large folder can take a long
                 // time to enumerate.
                 await Task.Run(() =>
@@ -152,15 +152,15 @@ namespace C_Client
                     var localFile = localFiles[i];
                     // A local file is a delete candidate only when no remote file has the same
                     // name. The name comparison is case-sensitive.
-                    var flag = remoteFiles.All(x => x.Name != localFile.Name);
-                    if (flag && MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.FileSizeAndModifiedTime)
+                    var toDelete = remoteFiles.All(x => x.Name != localFile.Name);
+                    if (toDelete && MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.FileSizeAndModifiedTime)
                     {
                         // In size-and-time mode, a missing item is deleted only if it is older
                         // than the newest remote write time in this folder. When the remote folder
                         // is empty, that time stays MinValue and nothing is deleted.
-                        flag = localFile.LastWriteTime < latestModifiedTime;
+                        toDelete = localFile.LastWriteTime < latestModifiedTime;
                     }
-                    if (flag)
+                    if (toDelete)
                     {
                         // Read-only is cleared first because Delete fails on a read-only file.
                         if (localFile.Attributes.HasFlag(FAttributes.ReadOnly))
@@ -196,12 +196,12 @@ namespace C_Client
                         return null;
                     }
                     var localDir = localDirs[i];
-                    var flag = remoteDirectories.All(x => x.Name != localDir.Name);
-                    if (flag && MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.FileSizeAndModifiedTime)
+                    var toDelete = remoteDirectories.All(x => x.Name != localDir.Name);
+                    if (toDelete && MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.FileSizeAndModifiedTime)
                     {
-                        flag = localDir.LastWriteTime < latestModifiedTime;
+                        toDelete = localDir.LastWriteTime < latestModifiedTime;
                     }
-                    if (flag)
+                    if (toDelete)
                     {
                         try
                         {
@@ -327,10 +327,10 @@ namespace C_Client
             {
                 Directory.CreateDirectory(localFileDir);
             }
-            var flag = true;
+            var succeeded = true;
             var bm = new DownloadFileBM();
             bm.FilePath = CurrentTransferingEntry;
-            SSLParm o;
+            SSLParm sslParm;
             try
             {
                 if (File.Exists(localFilePath))
@@ -343,14 +343,14 @@ namespace C_Client
                     // Every comparison mode ordered below MD5Code first compares size alone.
                     if (MainViewModel.SettingsViewModel.FileOverwriteComparison < EFileOverwriteComparison.MD5Code)
                     {
-                        var flag2 = localFileInfo.Length == remoteFileEntry.Size.Value;
+                        var unchanged = localFileInfo.Length == remoteFileEntry.Size.Value;
                         if (MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.FileSizeAndModifiedTime)
                         {
                             // In size-and-time mode, a file is skipped only if the remote copy is
                             // not newer than the local one.
-                            flag2 = flag2 && remoteFileEntry.LastWriteTime <= localFileInfo.LastWriteTime;
+                            unchanged = unchanged && remoteFileEntry.LastWriteTime <= localFileInfo.LastWriteTime;
                         }
-                        if (flag2)
+                        if (unchanged)
                         {
                             RemoteUpdateTransferringProgress(remoteFileEntry.Size.Value, caption);
                             return false;
@@ -361,8 +361,8 @@ namespace C_Client
                         RemoteUpdateTransferringProgress(0, "计算本地MD5散列码");
                         string localMD5Code = await HSSL.CalculateFileMD5Async(localFilePath);
                         RemoteUpdateTransferringProgress(0, "计算远端MD5散列码");
-                        o = HSSL.EncryptString<SSLParm>(bm.FilePath);
-                        string remoteMD5Code = await Proxy.CalculateFileMD5Async(o);
+                        sslParm = HSSL.EncryptString<SSLParm>(bm.FilePath);
+                        string remoteMD5Code = await Proxy.CalculateFileMD5Async(sslParm);
                         // An empty remote hash means the server could not read the file, so it is
                         // handled as an access failure.
                         if (remoteMD5Code == string.Empty)
@@ -403,19 +403,19 @@ namespace C_Client
                             // MaxBlockSize, which is an int.
                             bm.Count = (int)overFlow;
                         }
-                        o = HSSL.EncryptBM<DownloadFileBM, SSLParm>(bm);
-                        byte[] bytes = await Proxy.DownloadFileAsync(o);
+                        sslParm = HSSL.EncryptBM<DownloadFileBM, SSLParm>(bm);
+                        byte[] bytes = await Proxy.DownloadFileAsync(sslParm);
                         // A null reply stops the loop and keeps what was written so far. Only an
                         // empty file is removed afterwards.
                         if (bytes == null)
                         {
-                            flag = false;
+                            succeeded = false;
                             break;
                         }
                         // An empty chunk is the server's signal that it was refused access.
                         if (bytes.Length == 0)
                         {
-                            flag = false;
+                            succeeded = false;
                             throw new UnauthorizedAccessException();
                         }
                         await fileStream.WriteAsync(bytes, 0, bytes.Length);
@@ -454,7 +454,7 @@ namespace C_Client
             }
             // After a failed transfer that was not cancelled, a zero-length leftover is removed so
             // it cannot later match by size.
-            if (!flag && !CancelTransferring)
+            if (!succeeded && !CancelTransferring)
             {
                 var localFileInfo = new FileInfo(localFilePath);
                 if (localFileInfo.Exists && localFileInfo.Length == 0)
@@ -485,8 +485,8 @@ namespace C_Client
             {
                 sLocalFilePath = cVL_Prefix + sLocalFilePath;
             }
-            var flag = true;
-            SSLParm o;
+            var succeeded = true;
+            SSLParm sslParm;
             var bm = new DownloadFileBM
             {
                 FilePath = System.IO.Path.Combine(remoteDirectoryPath, remoteFileEntry.Name)
@@ -509,12 +509,12 @@ namespace C_Client
                     }
                     if (MainViewModel.SettingsViewModel.FileOverwriteComparison < EFileOverwriteComparison.MD5Code)
                     {
-                        var flag2 = localFileInfo.Length == remoteFileEntry.Size.Value;
+                        var unchanged = localFileInfo.Length == remoteFileEntry.Size.Value;
                         if (MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.FileSizeAndModifiedTime)
                         {
-                            flag2 = flag2 && remoteFileEntry.LastWriteTime <= localFileInfo.LastWriteTime;
+                            unchanged = unchanged && remoteFileEntry.LastWriteTime <= localFileInfo.LastWriteTime;
                         }
-                        if (flag2)
+                        if (unchanged)
                         {
                             RemoteUpdateTransferringProgress(remoteFileEntry.Size.Value, caption);
                             return;
@@ -523,8 +523,8 @@ namespace C_Client
                     else if (MainViewModel.SettingsViewModel.FileOverwriteComparison == EFileOverwriteComparison.MD5Code)
                     {
                         string localMD5Code = HSSL.CalculateFileMD5(sLocalFilePath);
-                        o = HSSL.EncryptString<SSLParm>(bm.FilePath);
-                        string remoteMD5Code = Proxy.CalculateFileMD5(o);
+                        sslParm = HSSL.EncryptString<SSLParm>(bm.FilePath);
+                        string remoteMD5Code = Proxy.CalculateFileMD5(sslParm);
                         if (remoteMD5Code == string.Empty)
                         {
                             throw new UnauthorizedAccessException(string.Empty);
@@ -557,16 +557,16 @@ namespace C_Client
                         {
                             bm.Count = (int)overFlow;
                         }
-                        o = HSSL.EncryptBM<DownloadFileBM, SSLParm>(bm);
-                        byte[] bytes = Proxy.DownloadFile(o);
+                        sslParm = HSSL.EncryptBM<DownloadFileBM, SSLParm>(bm);
+                        byte[] bytes = Proxy.DownloadFile(sslParm);
                         if (bytes == null)
                         {
-                            flag = false;
+                            succeeded = false;
                             break;
                         }
                         if (bytes.Length == 0)
                         {
-                            flag = false;
+                            succeeded = false;
                             throw new UnauthorizedAccessException(string.Empty);
                         }
                         fileStream.Write(bytes, 0, bytes.Length);
@@ -600,7 +600,7 @@ namespace C_Client
             }
             finally
             {
-                if (!flag && !CancelTransferring)
+                if (!succeeded && !CancelTransferring)
                 {
                     var localFileInfo = new FileInfo(sLocalFilePath);
                     if (localFileInfo.Exists && localFileInfo.Length == 0)

@@ -70,8 +70,8 @@ namespace C_Client
                         // IndexOf finds the first " v", and everything after it is the version.
                         // For example "# 最近文件项 v2.1" gives "2.1". Any text after the version makes
                         // the check fail.
-                        int lastIndex = line.IndexOf(" v");
-                        string version = line.Substring(lastIndex + 2);
+                        int versionIndex = line.IndexOf(" v");
+                        string version = line.Substring(versionIndex + 2);
                         // Only an exact "2.1" is accepted. A mismatch aborts before any entry is
                         // built, so older and newer list formats are never half-parsed.
                         if (version != "2.1")
@@ -382,7 +382,7 @@ namespace C_Client
             try
             {
                 int errState = 0;
-                object errExo = null;
+                FaultException fault = null;
                 try
                 {
                     List<FileEntryDTO> toBeCalcSizeEntries = new List<FileEntryDTO>();
@@ -660,8 +660,8 @@ namespace C_Client
                         }
                         else if (entry.Size.HasValue == false)
                         {
-                            string filerDir = entry.Directory_File == false ? "目录" : "文件";
-                            if (MessageBox.Show($"原{filerDir}“{entry.Name}”不存在，无法下载！您要继续映射吗？",
+                            string fileOrDir = entry.Directory_File == false ? "目录" : "文件";
+                            if (MessageBox.Show($"原{fileOrDir}“{entry.Name}”不存在，无法下载！您要继续映射吗？",
                                                 "远程映射最近文件项到本地",
                                                 MessageBoxButton.YesNo,
                                                 MessageBoxImage.Warning) == MessageBoxResult.No)
@@ -704,7 +704,7 @@ namespace C_Client
                 }
                 catch (FaultException fex)
                 {
-                    errExo = fex;
+                    fault = fex;
                     errState = 1;
                 }
                 catch (Exception ex)
@@ -719,9 +719,8 @@ namespace C_Client
                 {
                     case 1:
                         {
-                            var fex = errExo as FaultException;
                             mw.TaskbarItemInfo.ProgressState = TaskbarItemProgressState.Error;
-                            if (HelperFunctions.ShowFaultException(fex, "服务端错误"))
+                            if (HelperFunctions.ShowFaultException(fault, "服务端错误"))
                             {
                                 await MainViewModel.ReconnectAsync();
                             }
