@@ -27,7 +27,7 @@ namespace C_Client
 
         private async Task RemoteRenameCommand_Execute(IList selections)
         {
-            Exception tFaultException = null;
+            FaultException tFaultException = null;
 
             string tEntryType = this.RemoteDirectoryPath.Length == 0 ? "磁盘" : "文件（夹）";
             string tCaption = "重命名远端" + tEntryType;
@@ -184,15 +184,15 @@ namespace C_Client
                                 // A file is renamed as a move (Move_Copy false) from the old path
                                 // to the new path.
                                 SSLParm tSSLParm = HSSL.EncryptBM<Move_CopyBM, SSLParm>(new Move_CopyBM { OldPath = tOldRemotePath, NewPath = tNewRemotePath, Move_Copy = false });
-                                var tResultEnum = await Proxy.Move_CopyFileAsync(tSSLParm);
+                                var tResult = await Proxy.Move_CopyFileAsync(tSSLParm);
                                 // The result is three-valued. False means access was denied and
                                 // the entry is reported at the end. Null leaves the entry
                                 // unchanged and unreported.
-                                if (tResultEnum == true)
+                                if (tResult == true)
                                 {
                                     tFileEntry.Name = string.Format(tInputDialog.Answer, i + 1);
                                 }
-                                else if (tResultEnum == false)
+                                else if (tResult == false)
                                 {
                                     tFileEntry.FullPath = tOldRemotePath;
                                     tUnauthorizedAccessFiles.Add(tFileEntry);
@@ -233,7 +233,7 @@ namespace C_Client
                 }
 
                 // ShowFaultException returns true when the connection should be rebuilt.
-                if (tFaultException != null && HelperFunctions.ShowFaultException((FaultException)tFaultException, "服务端错误"))
+                if (tFaultException != null && HelperFunctions.ShowFaultException(tFaultException, "服务端错误"))
                     await MainViewModel.ReconnectAsync();
             }
             finally
@@ -308,7 +308,7 @@ namespace C_Client
 
         private async Task RemotePasteCommand_Execute(object paramter)
         {
-            Exception tFaultException = null;
+            FaultException tFaultException = null;
 
             //“移动”或“复制”
             string tOperationType = RemoteCut_Copy == false ? "移动" : "复制";
@@ -437,7 +437,7 @@ namespace C_Client
                     HException.DebugException(ex, tCaption, MessageBoxImage.Error);
                 }
 
-                if (tFaultException != null && HelperFunctions.ShowFaultException((FaultException)tFaultException, "服务端错误"))
+                if (tFaultException != null && HelperFunctions.ShowFaultException(tFaultException, "服务端错误"))
                     await MainViewModel.ReconnectAsync();
             }
             finally

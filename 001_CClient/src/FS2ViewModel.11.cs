@@ -40,14 +40,12 @@ namespace C_Client
                 }.ShowDialog();
             }
         }
-        //---------------------------------------------------------------------------------------------------------------
         /// <summary>本地移除目录项
         /// </summary>
         async Task LocalRemoveEntriesCommand_Execute(IList selections) => await LocalDeleteEntriesAsync(false, selections);
         /// <summary>本地删除目录项
         /// </summary>
         async Task LocalDeleteEntriesCommand_Execute(IList selections) => await LocalDeleteEntriesAsync(true, selections);
-        //---------------------------------------------------------------------------------------------------------------
         /// <summary>远端删除目录项（移除到回收站、彻底删除）。不支持进度条
         /// </summary>
         async Task RemoteDeleteEntriesAsync(bool remove_delete, /*false，true*/IList selections)
@@ -68,11 +66,9 @@ namespace C_Client
             // Clears any earlier stop request so this run is not cut off at once.
             _stopRemoteOperation = false;//停止远端操作
             IsRemoteOperating = true;
-            //....................
             MainWindow mw = (MainWindow)Application.Current.MainWindow;
             mw.TaskbarItemInfo.Description = RemoteBusyText;
             mw.TaskbarItemInfo.ProgressState = System.Windows.Shell.TaskbarItemProgressState.Indeterminate;//不确定，双模式-进度条
-            //....................
             List<FileEntryDTO> tUnauthorizedAccessFiles = new List<FileEntryDTO>();
             try
             {
@@ -121,7 +117,6 @@ namespace C_Client
                             RemoteFileEntries.Remove(fileEntry);
                         }
                     }
-                    //....................
                     for (int j = RemoteClipboard.Count - 1; j != -1; j--)
                     {
                         FileEntryDTO clipboardEntry = RemoteClipboard[j];
@@ -169,7 +164,6 @@ namespace C_Client
         /// <summary>远端删除目录项（彻底删除）
         /// </summary>
         async Task RemoteDeleteEntriesCommand_Execute(IList selections) => await RemoteDeleteEntriesAsync(true, selections);
-        //---------------------------------------------------------------------------------------------------------------
         /// <summary>是否能够创建远端目录？只要远端目录非空，能据此查询，则可以创建服务端文件（夹）。
         /// </summary>
         bool RemoteCreateDirectoryCommand_CanExecute(object parameter) => string.IsNullOrWhiteSpace(RemoteDirectoryPath) == false;
@@ -201,7 +195,6 @@ namespace C_Client
                 {
                     return;
                 }
-                //....................
                 string directoryPath = Path.Combine(RemoteDirectoryPath, dlg.Answer);
                 SSLParm encrypt = HSSL.EncryptString<SSLParm>(directoryPath);
                 // A true result means the folder already existed on the server; the existing item
@@ -214,7 +207,6 @@ namespace C_Client
                     RemoteDeleteEntriesCommand.InvalidateCanExecute(true);
                     return;
                 }
-                //....................
                 int maxOrderNo = (RemoteFileEntries.Count == 0) ? 0 : RemoteFileEntries.Max(x => x.OrderNo);//序号懒查询，假如只查询到第十项时，总共的目录项则有N多，不是这个序号就行
                 FileEntryDTO newEntry = new FileEntryDTO
                 {
@@ -284,7 +276,6 @@ namespace C_Client
                 {
                     return;
                 }
-                //....................
                 string filePath = Path.Combine(RemoteDirectoryPath, dlg.Answer);
                 SSLParm encrypt = HSSL.EncryptString<SSLParm>(filePath);
                 // A true result means the file already existed; it is selected and no entry is
@@ -296,7 +287,6 @@ namespace C_Client
                     RemoteDeleteEntriesCommand.InvalidateCanExecute(true);
                     return;
                 }
-                //....................
                 int maxOrderNo = (RemoteFileEntries.Count == 0) ? 0 : RemoteFileEntries.Max(x => x.OrderNo);//序号懒查询，假如只查询到第十项时，总共的目录项则有N多，不是这个序号就行
                 FileEntryDTO newEntry = new FileEntryDTO
                 {

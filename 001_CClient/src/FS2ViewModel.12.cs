@@ -41,11 +41,11 @@ namespace C_Client
             // slot is replaced, so the position stays on this entry.
             if (LocalHistoryCurrentIndex >= 0)
             {
-                var prevWds = LocalDirectoryHistory[LocalHistoryCurrentIndex];
+                var prevHistoryEntry = LocalDirectoryHistory[LocalHistoryCurrentIndex];
                 var prevSelectedItems = GetSelectedItems(false);
                 var prevIndex = LocalHistoryCurrentIndex;
                 LocalDirectoryHistory[LocalHistoryCurrentIndex]
-                    = new Tuple<string, List<string>>(prevWds.Item1, prevSelectedItems);
+                    = new Tuple<string, List<string>>(prevHistoryEntry.Item1, prevSelectedItems);
                 LocalHistoryCurrentIndex = prevIndex;
             }
 
@@ -109,7 +109,6 @@ namespace C_Client
             mw.TaskbarItemInfo.ProgressState = System.Windows.Shell.TaskbarItemProgressState.Indeterminate;
             try
             {
-                #region
                 if (string.IsNullOrEmpty(LocalDirectoryPath))
                 {
                     // Only ready drives are listed, because reading VolumeLabel or sizes on a
@@ -118,14 +117,14 @@ namespace C_Client
                         LocalDrives.Clear();
                         foreach (var di in drives)
                         {
-                            var driveInfo = new DriveDTO()
+                            var driveDTO = new DriveDTO()
                             {
                                 Name = di.Name,
                                 VolumeLabel = di.VolumeLabel,
                                 TotalFreeSpace = di.TotalFreeSpace,
                                 TotalSize = di.TotalSize
                             };
-                            LocalDrives.Add(driveInfo);
+                            LocalDrives.Add(driveDTO);
                         }
                 }
                 else
@@ -298,7 +297,6 @@ namespace C_Client
                         }));
                     }
                 }
-                #endregion
 
                 if (addHistory)
                 {
@@ -326,7 +324,7 @@ namespace C_Client
                     }
                     // History is capped at 50 entries. The oldest is dropped and the index shifts
                     // down so it still points at the same folder.
-                    if (LocalDirectoryHistory.Count > 50)
+                    if (LocalDirectoryHistory.Count > cMaxHistoryNumber)
                     {
                         LocalDirectoryHistory.RemoveAt(0);
                         LocalHistoryCurrentIndex--;
@@ -348,8 +346,8 @@ namespace C_Client
                         {
                             return true;
                         }
-                        string tRemoveDriversPrefix = RemoteDirectoryPath.Substring(0, 2);
-                        RemoteDirectoryPath = tRemoveDriversPrefix + LocalDirectoryPath.Substring(2);
+                        string tRemoteDrivePrefix = RemoteDirectoryPath.Substring(0, 2);
+                        RemoteDirectoryPath = tRemoteDrivePrefix + LocalDirectoryPath.Substring(2);
                     }
                     UpdateRemoteDirectoryPath(false);
 

@@ -76,11 +76,11 @@ public partial class FS2ViewModel : ViewModelBase
 
 
         //修正选中的路径并判定是否属于收藏
-        var favoritePath = RemoteFavorites.SingleOrDefault(x => x.Path == RemoteDirectoryPath);
-        IsRemoteFavorite = favoritePath != null;
+        var favorite = RemoteFavorites.SingleOrDefault(x => x.Path == RemoteDirectoryPath);
+        IsRemoteFavorite = favorite != null;
         if (IsRemoteFavorite)
         {
-            RemoteFavorites.SelectedItem = favoritePath;
+            RemoteFavorites.SelectedItem = favorite;
         }
 
         IsRemoteOperating = true;
@@ -106,7 +106,7 @@ public partial class FS2ViewModel : ViewModelBase
                 RemoteFileEntries.Clear();
                 RemoteDeleteEntriesCommand.InvalidateCanExecute(true);
 
-                var (fileEntries, dirEntries) = await ObtainRemoteEntriesAsync(RemoteDirectoryPath, favoritePath);
+                var (fileEntries, dirEntries) = await ObtainRemoteEntriesAsync(RemoteDirectoryPath, favorite);
                 // 开始计算所有目录的大小
                 if (dirEntries.Count > 0)
                 {
@@ -215,7 +215,7 @@ public partial class FS2ViewModel : ViewModelBase
                 }
 
                 // 管理历史记录不超过50个
-                if (RemoteDirectoryHistory.Count > 50)
+                if (RemoteDirectoryHistory.Count > cMaxHistoryNumber)
                 {
                     RemoteDirectoryHistory.RemoveAt(0);
                     RemoteHistoryCurrentIndex--;
@@ -230,11 +230,10 @@ public partial class FS2ViewModel : ViewModelBase
                 }
                 else
                 {
-                    var len = RemoteDirectoryPath.Length;
                     // With a path of "X:" or shorter on either side there is nothing to join, so
                     // syncing is skipped. This returns true early, before the grid focus step
                     // below.
-                    if (len <= 2 || LocalDirectoryPath.Length <= 2)
+                    if (RemoteDirectoryPath.Length <= 2 || LocalDirectoryPath.Length <= 2)
                     {
                         return true;
                     }
@@ -289,7 +288,7 @@ public partial class FS2ViewModel : ViewModelBase
         // Reached only after a caught exception, so callers know to restore the previous path.
         return false;
     }
-    private async Task<Tuple<List<FileEntryDTO>, List<FileEntryDTO>>> ObtainRemoteEntriesAsync(string remoteDirectoryPath, FavoriteDirectoryEntity? favoritePath)
+    private async Task<Tuple<List<FileEntryDTO>, List<FileEntryDTO>>> ObtainRemoteEntriesAsync(string remoteDirectoryPath, FavoriteDirectoryEntity? favorite)
     {
         // 开始列出所有远程目录下所有条目
         RemoteBusyText = "正在计数远端目录下的条目";
@@ -301,20 +300,20 @@ public partial class FS2ViewModel : ViewModelBase
         try
         {
             // 先判断目录是否存在
-            var it = HSSL.EncryptBM<CountDirectoryEntriesBM, SSLParm>(new CountDirectoryEntriesBM
+            var sslParm = HSSL.EncryptBM<CountDirectoryEntriesBM, SSLParm>(new CountDirectoryEntriesBM
             {
                 DirectoryPath = remoteDirectoryPath,
                 ShowHiddenEntries = RemoteShowHiddenEntries,
                 ListType = EDirectoryListType.Directory | EDirectoryListType.File
             });
-            var totalCount = await Proxy.CountDirectoryEntriesAsync(it);
+            var totalCount = await Proxy.CountDirectoryEntriesAsync(sslParm);
             // -1 means the directory is missing, and a favourite pointing to it is removed. -2
             // gives an empty listing with no error.
             if (totalCount == -1)
             {
-                if (IsRemoteFavorite && favoritePath != null)
+                if (IsRemoteFavorite && favorite != null)
                 {
-                    RemoteFavorites.Remove(favoritePath);
+                    RemoteFavorites.Remove(favorite);
                     IsRemoteFavorite = false;
                 }
                 throw new DirectoryNotFoundException("远端目录“" + remoteDirectoryPath + "”不存在！");
@@ -340,23 +339,22 @@ public partial class FS2ViewModel : ViewModelBase
 
                 RemoteBusyText = $"正在获取远端条目（{i + 1}/{totalCount}）";
                 bm.StartIndex = i;
-                it = HSSL.EncryptBM<ListDirectoryBM, SSLParm>(bm);
-                it = await Proxy.ListDirectoryAsync(it);
-                if (it == null)
+                sslParm = HSSL.EncryptBM<ListDirectoryBM, SSLParm>(bm);
+                sslParm = await Proxy.ListDirectoryAsync(sslParm);
+                if (sslParm == null)
                 {
                     throw new DirectoryNotFoundException("远端目录“" + remoteDirectoryPath + "”不存在！");
                 }
 
-                foreach (var fe in HSSL.DecryptDTO<FileEntryDTO[]>(it, false))
+                foreach (var fe in HSSL.DecryptDTO<FileEntryDTO[]>(sslParm, false))
                 {
-                    var l = fe;
                     ++orderCount;
                     // OrderNo is numbered across all pages, counting from 1, and records the
                     // server's order so the OrderNo column can bring it back.
-                    l.OrderNo = orderCount;
-                    l.LastWriteTime = l.LastWriteTime.ToLocalTime();
-                    l.LastAccessTime = l.LastAccessTime.ToLocalTime();
-                    l.CreationTime = l.CreationTime.ToLocalTime();
+                    fe.OrderNo = orderCount;
+                    fe.LastWriteTime = fe.LastWriteTime.ToLocalTime();
+                    fe.LastAccessTime = fe.LastAccessTime.ToLocalTime();
+                    fe.CreationTime = fe.CreationTime.ToLocalTime();
                     fileEntries.Add(fe);
                     // Directory_File being false marks a directory. Only directories are looked up
                     // in the size cache or queued for size calculation.
@@ -445,12 +443,12 @@ public partial class FS2ViewModel : ViewModelBase
             if(!fileEntry.Name.Contains("://")) fullPath = Path.Combine(RemoteDirectoryPath, fileEntry.Name);
             else fullPath = fileEntry.Name;
 
-            var it1 = HSSL.EncryptString<SSLParm>(fullPath);
+            var sslParm = HSSL.EncryptString<SSLParm>(fullPath);
             if (!fileEntry.Directory_File)
             {
                 // Proxy calls run at the same time from several threads. The lock is needed only
                 // because the cache is written from many threads at once.
-                fileEntry.Size = Proxy.GetDirectorySize(it1);
+                fileEntry.Size = Proxy.GetDirectorySize(sslParm);
                 if (fileEntry.Size != null && !fileEntry.Name.Contains("://"))
                 {
                     lock (_remoteLockObject)
@@ -461,7 +459,7 @@ public partial class FS2ViewModel : ViewModelBase
             }
             else
             {
-                fileEntry.Size = Proxy.GetFileSize(it1);
+                fileEntry.Size = Proxy.GetFileSize(sslParm);
             }
         });
     }

@@ -16,7 +16,7 @@ namespace C_Client
         /// The registered name "FindingContent" must match the CLR property, because the XAML
         /// binding looks it up by that name rather than by the field name.
         /// </summary>
-        private static readonly DependencyProperty FindContentProperty = DependencyProperty.Register( "FindingContent", typeof(string), typeof(FindFileEntryDialog) );
+        private static readonly DependencyProperty FindingContentProperty = DependencyProperty.Register( "FindingContent", typeof(string), typeof(FindFileEntryDialog) );
         private static readonly DependencyProperty FindingPositionProperty = DependencyProperty.Register( "FindingPosition", typeof(EFindingPosition), typeof(FindFileEntryDialog) );
         public static readonly DependencyProperty CaseSensitiveProperty = DependencyProperty.Register( "CaseSensitive", typeof(bool), typeof(FindFileEntryDialog) );
         public static readonly DependencyProperty FindFileProperty = DependencyProperty.Register( "FindFile", typeof(bool), typeof(FindFileEntryDialog) );
@@ -34,11 +34,11 @@ namespace C_Client
         {
             get
             {
-                return (string)this.GetValue( FindContentProperty );
+                return (string)this.GetValue( FindingContentProperty );
             }
             set
             {
-                this.SetValue( FindContentProperty, value );
+                this.SetValue( FindingContentProperty, value );
             }
         }
 

@@ -37,14 +37,14 @@ namespace C_Client
 		{
 			get
 			{
-				return GetValue(FilesProperty) as ObservableCollection<FileEntryDTO>;
+				return GetValue(RecentFileEntriesProperty) as ObservableCollection<FileEntryDTO>;
 			}
 			set
 			{
-				SetValue(FilesProperty, value);
+				SetValue(RecentFileEntriesProperty, value);
 			}
 		}
-		public static readonly DependencyProperty FilesProperty =
+		public static readonly DependencyProperty RecentFileEntriesProperty =
 			DependencyProperty.Register("RecentFileEntries", typeof(ObservableCollection<FileEntryDTO>), typeof(MapRecentFileEntriesDlg), new PropertyMetadata(null));
 		#endregion
 
@@ -89,11 +89,11 @@ namespace C_Client
 				// A directory path longer than 248 characters, or a file path longer than 259,
 				// gets the \\?\ prefix so that the existence check can still find it. The trailing
 				// backslash is trimmed after prefixing so explorer receives a plain folder path.
-				if (path.Length > 248) path = @"\\?\" + path;
+				if (path.Length > FS2ViewModel.cMaxDirPathLength) path = FS2ViewModel.cVL_Prefix + path;
 				path = path.TrimEnd('\\');
 			} else
 			{
-				if (path.Length > 259) path = @"\\?\" + path;
+				if (path.Length > FS2ViewModel.cMaxFilePathLength) path = FS2ViewModel.cVL_Prefix + path;
 			}
 			// Directory_File being true means the entry is a file, so a file entry is checked with
 			// File.Exists and anything else with Directory.Exists.
@@ -117,12 +117,12 @@ namespace C_Client
 			{
 				// Uses the same long-path prefixing as locating, so that GetDirectoryName gets the
 				// parent of the trimmed directory rather than the directory itself.
-				if (path.Length > 248) path = @"\\?\" + path;
+				if (path.Length > FS2ViewModel.cMaxDirPathLength) path = FS2ViewModel.cVL_Prefix + path;
 				path = path.TrimEnd('\\');
 			}
 			else
 			{
-				if (path.Length > 259) path = @"\\?\" + path;
+				if (path.Length > FS2ViewModel.cMaxFilePathLength) path = FS2ViewModel.cVL_Prefix + path;
 			}
 			var folder = Path.GetDirectoryName(path);
 

@@ -72,13 +72,13 @@ namespace C_Client
                 // Directory_File is true for a file and false for a folder, as the File.Exists and
                 // FileInfo branches show. A file path longer than 259 characters gets the \\?\
                 // prefix so the existence check works past the 260-character MAX_PATH limit.
-                if (fn.Length > 259) fn = @"\\?\" + fn;
+                if (fn.Length > FS2ViewModel.cMaxFilePathLength) fn = FS2ViewModel.cVL_Prefix + fn;
             }
             else
             {
                 // Folder paths get the prefix from 249 characters on, because Windows needs room
                 // for an 8.3 file name inside a directory (248-character limit).
-                if (fn.Length > 248) fn = @"\\?\" + fn;
+                if (fn.Length > FS2ViewModel.cMaxDirPathLength) fn = FS2ViewModel.cVL_Prefix + fn;
             }
             // The check runs on this machine's file system, so remote entries reach here only when
             // the server is the local host, which the CanExecute handler requires.
@@ -123,7 +123,7 @@ namespace C_Client
 
         private async void cmdSetAttributes_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            object ex = null;
+            System.ServiceModel.FaultException faultException = null;
             string s = Local_Remote ? "远端" : "本地";
             string caption = "设置" + s + "文件项属性";
             MainWindow mw = (MainWindow)Application.Current.MainWindow;
@@ -224,13 +224,12 @@ namespace C_Client
                     // below handles failures only.
                     return;
                 }
-                catch (System.ServiceModel.FaultException ex2) { ex = ex2; }
-                catch (Exception ex2) { HException.DebugException(ex2, caption, MessageBoxImage.Error); }
-                if (ex != null)
+                catch (System.ServiceModel.FaultException ex) { faultException = ex; }
+                catch (Exception ex) { HException.DebugException(ex, caption, MessageBoxImage.Error); }
+                if (faultException != null)
                 {
-                    System.ServiceModel.FaultException ex2 = (System.ServiceModel.FaultException)ex;
                     // Reconnection runs only when ShowFaultException returns true.
-                    if (HelperFunctions.ShowFaultException(ex2, caption))
+                    if (HelperFunctions.ShowFaultException(faultException, caption))
                         await ((MainViewModel)mw.DataContext).ReconnectAsync();
                 }
             }
