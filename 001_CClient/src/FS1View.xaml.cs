@@ -130,7 +130,7 @@ namespace C_Client
             FilePairEntity pair=selectPathButton.DataContext as FilePairEntity;
             // Walks up two levels, from pair to collection to subject, to reach the subject's
             // default folders.
-            var subject=((ReadonlyEntity)pair).Container.Container as SubjectEntity;
+            var subject=pair.Container.Container as SubjectEntity;
             string caption=(string)selectPathButton.ToolTip;
 
             var fileDialog=new OpenFileDialog();
@@ -176,9 +176,9 @@ namespace C_Client
                 // The duplicate check runs after LocalPath and LocalFileSize are already assigned.
                 // On a clash LocalPath is rolled back, and setting it reads the old file's size and
                 // attributes again.
-                foreach(var pair2 in subject.FilePairs)
+                foreach(var otherPair in subject.FilePairs)
                 {
-                    if(pair2!=pair&&pair2.LocalPath==pair.LocalPath)
+                    if(otherPair!=pair&&otherPair.LocalPath==pair.LocalPath)
                     {
                         MessageBox.Show("已有相同路径的文件项！",caption,MessageBoxButton.OK,MessageBoxImage.Warning);
                         pair.LocalPath=oldLocalPath;
@@ -387,9 +387,9 @@ namespace C_Client
 
                 // Paths longer than 259 characters are refused before Process.Start. The exception
                 // is caught below and its message is shown as a warning.
-                if(sFilePath.Length>259)
+                if(sFilePath.Length>FS2ViewModel.cMaxFilePathLength)
                 {
-                    throw new ArgumentOutOfRangeException(null,string.Format("{0}文件路径超过{1}个字符，无法打开！",location,259));
+                    throw new ArgumentOutOfRangeException(null,string.Format("{0}文件路径超过{1}个字符，无法打开！",location,FS2ViewModel.cMaxFilePathLength));
                 }
 
                 Process.Start(sFilePath);

@@ -237,7 +237,7 @@ namespace C_Client
                 return;
             // When no entries are selected, the whole subject is uploaded, matching the "全部文件"
             // text in the confirmation.
-            IList filePairs = selections.Count == 0 ? this : (IList)selections;
+            IList filePairs = selections.Count == 0 ? this : selections;
             // IsTransferringFiles is set together with IsBusy, and both are reset together in the
             // finally block. Any new early exit must stay inside the try.
             IsBusy = MainViewModel.SettingsViewModel.IsTransferringFiles = true;
@@ -305,7 +305,7 @@ namespace C_Client
                 return false;
             // A null or empty selection means the command acts on the whole collection, which
             // matches the execute handlers that fall back to this list.
-            IList filePairs = selections == null || selections.Count == 0 ? this : (IList)selections;
+            IList filePairs = selections == null || selections.Count == 0 ? this : selections;
             int noneRemoteFileEntryCounter = 0;
             foreach (FilePairEntity filePair in filePairs)
             {
@@ -324,7 +324,7 @@ namespace C_Client
         {
             if (IsBusy || Count == 0)
                 return false;
-            IList filePairs = selections == null || selections.Count == 0 ? this : (IList)selections;
+            IList filePairs = selections == null || selections.Count == 0 ? this : selections;
             int noneFileEntryCounter = 0;
             foreach (FilePairEntity filePair in filePairs)
             {
@@ -347,7 +347,7 @@ namespace C_Client
             if (MessageBox.Show((selections.Count == 0 ? "即将删除本主题下的全部文件" : $"即将删除所选的{selections.Count}个文件") + "，确定继续？",
                 "远程删除文件", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.Cancel)
                 return;
-            IList deletingFiles = selections.Count == 0 ? this : (IList)selections;
+            IList deletingFiles = selections.Count == 0 ? this : selections;
             IsBusy = true;
             BusyText = "正在远程删除文件";
 
@@ -463,7 +463,7 @@ namespace C_Client
             if (MessageBox.Show((selections.Count == 0 ? "即将下载本主题下的全部文件" : $"即将下载所选的{selections.Count}个文件") + "，确定继续？",
                 "下载文件", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.Cancel)
                 return;
-            IList filePairs = selections.Count == 0 ? this : (IList)selections;
+            IList filePairs = selections.Count == 0 ? this : selections;
             IsBusy = MainViewModel.SettingsViewModel.IsTransferringFiles = true;
             BusyText = "正在下载文件";
 
@@ -517,7 +517,7 @@ namespace C_Client
         private async Task RemoteMoveCommand_Execute(IList selections)
         {
             App app = Application.Current as App;
-            IList list = selections.Count == 0 ? this : (IList)selections;
+            IList list = selections.Count == 0 ? this : selections;
             var inputDialog = new InputDialog
             {
                 Owner = app.MainWindow,
@@ -529,12 +529,12 @@ namespace C_Client
             };
             if (list.Count == 1)
             {
-                var fileName = (FilePairEntity)list[0];
-                var fileTitle = Path.GetFileNameWithoutExtension(fileName.RemotePath);
+                var filePair = (FilePairEntity)list[0];
+                var fileTitle = Path.GetFileNameWithoutExtension(filePair.RemotePath);
                 // The dialog pre-selects just the file title part of the current path so it can be
                 // typed over directly. IndexOf finds the first occurrence of the title.
-                var idx = fileName.RemotePath.IndexOf(fileTitle);
-                inputDialog.Answer = fileName.RemotePath;
+                var idx = filePair.RemotePath.IndexOf(fileTitle);
+                inputDialog.Answer = filePair.RemotePath;
                 inputDialog.SelectStart = idx;
                 inputDialog.SelectLength = fileTitle.Length;
             }
@@ -652,7 +652,7 @@ namespace C_Client
             if (MessageBox.Show((selections.Count == 0 ? "即将删除本主题下的全部本地文件" : $"即将删除所选的{selections.Count}个本地文件") + "，确定继续？",
                 "本地删除文件", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.Cancel)
                 return;
-            IList deletingFiles = selections.Count == 0 ? this : (IList)selections;
+            IList deletingFiles = selections.Count == 0 ? this : selections;
             IsBusy = true;
             BusyText = "正在本地删除文件";
 
@@ -674,8 +674,8 @@ namespace C_Client
                         string fullPath = filePair.CompleteLocalPath;
                         // Windows' classic MAX_PATH limit is 260 including the terminator. Longer
                         // paths need the "\\?\" prefix for File.Delete on .NET Framework.
-                        if (fullPath.Length > 259)      // 长度大于259，添加长路径归一化前缀
-                            fullPath = "\\\\?\\" + fullPath;
+                        if (fullPath.Length > FS2ViewModel.cMaxFilePathLength)      // 长度大于259，添加长路径归一化前缀
+                            fullPath = FS2ViewModel.cVL_Prefix + fullPath;
                         try
                         {
                             File.Delete(fullPath);
@@ -730,7 +730,7 @@ namespace C_Client
         /// </summary>
         private void LocalMoveCommand_Execute(IList selections)
         {
-            IList list = selections.Count == 0 ? this : (IList)selections;
+            IList list = selections.Count == 0 ? this : selections;
             App app = Application.Current as App;
             var inputDialog = new InputDialog
             {
@@ -744,10 +744,10 @@ namespace C_Client
             };
             if (list.Count == 1)
             {
-                var fileName = (FilePairEntity)list[0];
-                var fileTitle = Path.GetFileNameWithoutExtension(fileName.LocalPath);
-                var idx = fileName.LocalPath.IndexOf(fileTitle);
-                inputDialog.Answer = fileName.LocalPath;
+                var filePair = (FilePairEntity)list[0];
+                var fileTitle = Path.GetFileNameWithoutExtension(filePair.LocalPath);
+                var idx = filePair.LocalPath.IndexOf(fileTitle);
+                inputDialog.Answer = filePair.LocalPath;
                 inputDialog.SelectStart = idx;
                 inputDialog.SelectLength = fileTitle.Length;
             }
@@ -800,10 +800,10 @@ namespace C_Client
                         tNewFullPath = inputDialog.Answer;
                     // Both paths get the "\\?\" prefix when either one exceeds 259 characters, so
                     // the source and destination are always in the same form.
-                    if (oldFullPath.Length > 259 || tNewFullPath.Length > 259)      // 长度大于259，添加长路径归一化前缀
+                    if (oldFullPath.Length > FS2ViewModel.cMaxFilePathLength || tNewFullPath.Length > FS2ViewModel.cMaxFilePathLength)      // 长度大于259，添加长路径归一化前缀
                     {
-                        oldFullPath = "\\\\?\\" + oldFullPath;
-                        tNewFullPath = "\\\\?\\" + tNewFullPath;
+                        oldFullPath = FS2ViewModel.cVL_Prefix + oldFullPath;
+                        tNewFullPath = FS2ViewModel.cVL_Prefix + tNewFullPath;
                     }
                     bool? success = null;
                     try
@@ -813,7 +813,7 @@ namespace C_Client
                             File.Move(oldFullPath, tNewFullPath);
                             // Same folder-to-"{0}" mapping as remote rename. The long-path prefix
                             // is only for the move, so it is taken off before the path is stored.
-                            if (tNewFullPath.StartsWith("\\\\?\\"))
+                            if (tNewFullPath.StartsWith(FS2ViewModel.cVL_Prefix))
                                 tNewFullPath = tNewFullPath.Substring(4);
                             filePair.LocalPath = string.IsNullOrEmpty(subject.DefaultLocalFolderPath) ? tNewFullPath
                                 : tNewFullPath.Replace(subject.DefaultLocalFolderPath + "\\", "{0}\\");
@@ -855,7 +855,7 @@ namespace C_Client
         /// </summary>
         private void LocalSetAttributesCommand_Execute(IList selections)
         {
-            IList list = selections.Count == 0 ? this : (IList)selections;
+            IList list = selections.Count == 0 ? this : selections;
             var mw = (MainWindow)Application.Current.MainWindow;
             var dlg = new SetAttributesDlg
             {
@@ -935,7 +935,7 @@ namespace C_Client
         /// </summary>
         private async Task RemoteSetAttributesCommand_Execute(IList selections)
         {
-            IList list = selections.Count == 0 ? this : (IList)selections;
+            IList list = selections.Count == 0 ? this : selections;
             var mw = (MainWindow)Application.Current.MainWindow;
             var dlg = new SetAttributesDlg
             {
