@@ -36,8 +36,7 @@ namespace C_Client
             {
                 if (_MainViewModel == null)
                 {
-                    var app = Application.Current as App;
-                    _MainViewModel = app.MainWindow.DataContext as MainViewModel;
+                    _MainViewModel = (Application.Current as App).MainWindow.DataContext as MainViewModel;
                 }
 
                 return _MainViewModel;
@@ -243,8 +242,7 @@ namespace C_Client
                 IsBusy = true;
                 BusyText = "正在加载用户";
 
-                var empty = await userGroup.LoadCollectionsLateAsync();
-                EntryAuthorities = empty;
+                EntryAuthorities = await userGroup.LoadCollectionsLateAsync();
 
                 #region 用户与服务器权威点的对应关系
 
@@ -597,8 +595,7 @@ namespace C_Client
                     ListType = EDirectoryListType.Directory
                 };
                 var encBm = bm.EncryptBM<CountDirectoryEntriesBM, SSLParm>();
-                var encResult = await Proxy.CountDirectoryEntriesAsync(encBm);
-                var totalCount = encResult;
+                var totalCount = await Proxy.CountDirectoryEntriesAsync(encBm);
                 // A count of -1 means the folder does not exist and is reported as an error; -2
                 // means no access and quietly leaves the node with no children. With a count of 0
                 // the loop does not run.
@@ -625,7 +622,7 @@ namespace C_Client
                 };
                 for (var countFrom0 = 0; countFrom0 < totalCount; countFrom0 += listingNumber)
                 {
-                    BusyText = $"正在{"加载目录权限"}（{countFrom0 + 1}/{totalCount}）";
+                    BusyText = $"正在加载目录权限（{countFrom0 + 1}/{totalCount}）";
 
                     // The same request object is reused for each batch, so only StartIndex
                     // changes; it is encrypted anew on every call.
@@ -806,9 +803,9 @@ namespace C_Client
             {
                 if (item.EntryAuthorities != null)
                 {
-                    foreach (var item2 in item.EntryAuthorities)
+                    foreach (var entryAuthority in item.EntryAuthorities)
                     {
-                        SetEntryAuthoritiesForeignKey(item2, item);
+                        SetEntryAuthoritiesForeignKey(entryAuthority, item);
                     }
                 }
             }
@@ -817,9 +814,9 @@ namespace C_Client
             {
                 if (item.EntryAuthorities != null)
                 {
-                    foreach (var item2 in item.EntryAuthorities)
+                    foreach (var entryAuthority in item.EntryAuthorities)
                     {
-                        SetEntryAuthoritiesForeignKey(item2, item);
+                        SetEntryAuthoritiesForeignKey(entryAuthority, item);
                     }
                 }
             }

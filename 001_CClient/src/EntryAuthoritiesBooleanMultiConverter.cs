@@ -25,25 +25,25 @@ namespace C_Client
 			{
 				return true;
 			}
-			var id1 = (int)values[0];
-			var item = (UserEntity)values[1];
-			var id2 = (int)values[2];
+			var userGroupId = (int)values[0];
+			var user = (UserEntity)values[1];
+			var loginUserId = (int)values[2];
 			// The rest of the checks apply only when the first id is 1.
-			if (id1 != 1)
+			if (userGroupId != 1)
 			{
 				return true;
 			}
-			if (item == null)
+			if (user == null)
 			{
 				return false;
 			}
-			if (!item.IsAdmin)
+			if (!user.IsAdmin)
 			{
 				return true;
 			}
 			// For an admin, the button is enabled only when the second id is 1 and is not the
 			// user's own id.
-			return id2 == 1 && !(item.Id == id2);
+			return loginUserId == 1 && !(user.Id == loginUserId);
 		}
 
 		public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

@@ -69,9 +69,9 @@ namespace C_Client
 			string caption = Title;
 			// An empty new password is allowed and means the password is not being changed; only 1
 			// to 5 characters are rejected.
-			if (6 > pwbNew1.Password.Length && pwbNew1.Password.Length > 0)
+			if (UserEntity.cPwd_Min_Len > pwbNew1.Password.Length && pwbNew1.Password.Length > 0)
 			{
-				MessageBox.Show(string.Format("新密码长度最小为{0}位！", 6), caption,
+				MessageBox.Show(string.Format("新密码长度最小为{0}位！", UserEntity.cPwd_Min_Len), caption,
 					MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				return;
 			}

@@ -164,8 +164,7 @@ namespace C_Client
             {
                 if (_StartModes == null)
                 {
-                    var v = Enum.GetValues(typeof(ServiceStartMode));
-                    _StartModes = v.OfType<ServiceStartMode>().ToArray();
+                    _StartModes = Enum.GetValues(typeof(ServiceStartMode)).OfType<ServiceStartMode>().ToArray();
                 }
                 return _StartModes;
             }
@@ -375,11 +374,10 @@ namespace C_Client
             string[] columns = new string[SortingColumns.Count];
             for (int i = 0; i != keys.Length; i++)
             {
-                string columnName = keys[i] as string;
+                string columnName = keys[i];
                 // Written as "Name,True" so View_Loaded can split it on "," and parse the bool
                 // part.
-                string column = string.Format("{0},{1}", columnName, (bool)SortingColumns[columnName]);
-                columns[i] = column;
+                columns[i] = string.Format("{0},{1}", columnName, (bool)SortingColumns[columnName]);
             }
             ProgramSettings.WSSortingColumns = string.Join(";", columns);
         }
@@ -998,8 +996,7 @@ namespace C_Client
                 #region 作过时清算
                 if (obsolete.Count > 0)
                 {
-                    string[] ss = obsolete.Select(x => x.ToString()).ToArray();
-                    string s = string.Join(Environment.NewLine, ss);
+                    string s = string.Join(Environment.NewLine, obsolete.Select(x => x.ToString()).ToArray());
                     MessageBox.Show("以下Windows服务已被删除：\r\n" + s, caption, MessageBoxButton.OK, MessageBoxImage.Warning);
                     foreach (ServiceItem serviceItem in obsolete)
                         Services.Remove(serviceItem);
