@@ -56,10 +56,10 @@ namespace C_Client
 					}
 					if (commandLineArgs.Length > 3)
 					{
-						string text = commandLineArgs[3];
-						ProcessStartInfo startInfo = new ProcessStartInfo(text);
+						string target = commandLineArgs[3];
+						ProcessStartInfo startInfo = new ProcessStartInfo(target);
 						// A target ending in a backslash is a folder, and it is opened maximized.
-						if (text.EndsWith("\\"))
+						if (target.EndsWith("\\"))
 						{
 							startInfo.WindowStyle = ProcessWindowStyle.Maximized;
 						}
@@ -68,10 +68,10 @@ namespace C_Client
 						return;
 					}
 				}
-				string text2 = CommonCipher.WhatsMySide();
-				if (text2 != "Client")
+				string side = CommonCipher.WhatsMySide();
+				if (side != "Client")
 				{
-					MessageBox.Show("Erroneous side of client: " + text2, HAssembly.Title, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
+					MessageBox.Show("Erroneous side of client: " + side, HAssembly.Title, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
 				}
 				else
 				{
@@ -94,16 +94,16 @@ namespace C_Client
 							{
 								HApp.SaveConfig(welcomeDialog.CipherUserProfile, null, null);
 							}
-							string text5;
+							string dbFilePath;
 							// A single existing .cdf1 file on the command line overrides the
 							// configured database path.
 							if (commandLineArgs.Length == 2 && commandLineArgs[1].EndsWith("cdf1") && File.Exists(commandLineArgs[1]))
 							{
-								text5 = commandLineArgs[1];
+								dbFilePath = commandLineArgs[1];
 							}
 							else
 							{
-								text5 = ConfigurationManager.AppSettings["DBFilePath"];
+								dbFilePath = ConfigurationManager.AppSettings["DBFilePath"];
 							}
 							LoginDialog loginDialog = null;
 							ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
@@ -115,14 +115,13 @@ namespace C_Client
 							connectDBParm.SuggestedFileName = "[机器名]_[帐户名]_[IP地址]-[端口号]";
 							connectDBParm.ProductURL = "http://www.onlinedown.net/soft/20268459.htm";
 							connectDBParm.ConnectDBFunc = DBConnection.ConnectDB;
-							ConnectDBParm parm = connectDBParm;
 							// Each round opens the database and then shows the login. Cancelling
 							// the login clears the path and starts another round. The app only
 							// leaves the loop by a successful login or by StartupApplication
 							// returning false.
 							while (proceed)
 							{
-								proceed = HApp.StartupApplication(parm, ref text5);
+								proceed = HApp.StartupApplication(connectDBParm, ref dbFilePath);
 								if (!proceed)
 								{
 									CommonDataProviderFactory.CreateDataProvider = null;
@@ -136,27 +135,27 @@ namespace C_Client
 								loginDialog.txtEmail.Text = welcomeDialog.UserProfile.EmailAddress;
 								loginDialog.CipherLoginInfo = ProgramSettings.CipherLoginInfo;
 								loginDialog.pwbPassword.ToolTip = ProgramSettings.PasswordTip;
-								string input = Path.GetFileNameWithoutExtension(text5);
+								string input = Path.GetFileNameWithoutExtension(dbFilePath);
 								Match match = this._regUserName.Match(input);
 								if (match.Success)
 								{
-									int num = match.Value.LastIndexOf('_');
-									loginDialog.txtUserName.Text = match.Value.Substring(0, num) + "\\" + match.Value.Substring(num + 1);
+									int separatorIndex = match.Value.LastIndexOf('_');
+									loginDialog.txtUserName.Text = match.Value.Substring(0, separatorIndex) + "\\" + match.Value.Substring(separatorIndex + 1);
 								}
-								Match match2 = this._regIPV4Address.Match(input);
-								if (match2.Success)
+								Match addressMatch = this._regIPV4Address.Match(input);
+								if (addressMatch.Success)
 								{
-									loginDialog.txtAddress.Text = match2.Value;
+									loginDialog.txtAddress.Text = addressMatch.Value;
 								}
 								else
 								{
 									loginDialog.txtAddress.Text = ProgramSettings.ServiceAddress;
 								}
-								Match match3 = this._regPortNumber.Match(input);
+								Match portMatch = this._regPortNumber.Match(input);
 								ushort servicePort;
 								// The regex allows up to five digits. Values above 65535 fail
 								// TryParse and fall back to the saved port.
-								if (match3.Success && ushort.TryParse(match3.Value, out servicePort))
+								if (portMatch.Success && ushort.TryParse(portMatch.Value, out servicePort))
 								{
 									loginDialog.ServicePort = servicePort;
 								}
@@ -172,13 +171,13 @@ namespace C_Client
 									ProgramSettings.ServicePort = (int)loginDialog.ServicePort;
 									break;
 								}
-								text5 = string.Empty;
+								dbFilePath = string.Empty;
 							}
-							HApp.SaveConfig(null, null, text5);
+							HApp.SaveConfig(null, null, dbFilePath);
 							string serviceAddress = HelperFunctions.GetServiceAddress(ProgramSettings.ServiceAddress);
-							string text6 = string.Format("{0}:{1}", serviceAddress, ProgramSettings.ServicePort);
+							string serviceEndpoint = string.Format("{0}:{1}", serviceAddress, ProgramSettings.ServicePort);
 							MainWindow mainWindow = new MainWindow();
-							mainWindow.Title = HAssembly.Title + " - " + text6;
+							mainWindow.Title = HAssembly.Title + " - " + serviceEndpoint;
 							mainWindow.ServiceVersion = loginDialog.ServiceVersion;
 							this.MainWindow = mainWindow;
 							MainViewModel mainViewModel = this.MainWindow.DataContext as MainViewModel;
@@ -187,9 +186,9 @@ namespace C_Client
 							mainViewModel.User = loginDialog.User;
 							mainViewModel.EntryAuthorities = loginDialog.EntryAuthorities;
 							mainViewModel.RememberPassword = loginDialog.chkAutoLogin.IsChecked.Value;
-							mainViewModel.DBFilePath = text5;
+							mainViewModel.DBFilePath = dbFilePath;
 							mainViewModel.ServiceDBInfo = loginDialog.ServiceDBInfo;
-							HSystemTrayIcon.InstallTrayIconContextMenu(text6, mainViewModel.User.Nickname);
+							HSystemTrayIcon.InstallTrayIconContextMenu(serviceEndpoint, mainViewModel.User.Nickname);
 							this.MainWindow.Show();
 							return;
 						}

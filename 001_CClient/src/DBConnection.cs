@@ -122,8 +122,7 @@ OperationTime DATETIME NOT NULL
             // reported as failed.
             if (oldVersion != ProgramSettings.DBVersion)
             {
-                var saveResult = ProgramSettings.SaveVersion();
-                if (saveResult)
+                if (ProgramSettings.SaveVersion())
                     MessageBox.Show(string.Format("您的{0}版本已从[{1}]升级到[{2}]！", "客户端设置库", oldVersion, ProgramSettings.DBVersion),
                                     caption, MessageBoxButton.OK, MessageBoxImage.Information);
                 else

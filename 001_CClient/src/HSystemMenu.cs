@@ -69,10 +69,10 @@ namespace C_Client
 					Margin = new Thickness(0, 5, 0, 0),
 				};
 				var gsIndex = lines[2].IndexOf(HAssembly.Company);
-				var copErigh1 = lines[2].Substring(0, gsIndex);
-				var copErigh2 = lines[2].Substring(gsIndex + HAssembly.Company.Length);
-				var copRun1 = new Run(copErigh1);
-				var copRun2 = new Run(copErigh2);
+				var copyrightBefore = lines[2].Substring(0, gsIndex);
+				var copyrightAfter = lines[2].Substring(gsIndex + HAssembly.Company.Length);
+				var copRun1 = new Run(copyrightBefore);
+				var copRun2 = new Run(copyrightAfter);
 				var copLink = new Hyperlink();
 				copLink.NavigateUri = new Uri(HAssembly.Website);
 				copLink.ToolTip = "点击打开工作室主页";

@@ -193,11 +193,11 @@ namespace C_Client
 
 		private async void cmdLogin_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-			// ushort.MinValue is 0, so the limit is 6: a 5-character password is refused here
+			// The limit is 6: a 5-character password is refused here
 			// without contacting the server.
-			if (pwbPassword.Password.Length < ushort.MinValue + 6)
+			if (pwbPassword.Password.Length < UserEntity.cPwd_Min_Len)
 			{
-				MessageBox.Show($@"密码长度最小为{ushort.MinValue + 6}位。", Title,
+				MessageBox.Show($@"密码长度最小为{UserEntity.cPwd_Min_Len}位。", Title,
 					MessageBoxButton.OK, MessageBoxImage.Warning);
 				pwbPassword.Focus();
 				return;
@@ -234,9 +234,9 @@ namespace C_Client
 					Password = pwbPassword.Password,
 				};
 
-				var sSLParm = HSSL.EncryptBM<LoginBM, SSLParm>(bm);
-				sSLParm = await App.Proxy.LoginAsync(sSLParm);
-				var dto = HSSL.DecryptDTO<LoginDTO>(sSLParm, false);
+				var sslParm = HSSL.EncryptBM<LoginBM, SSLParm>(bm);
+				sslParm = await App.Proxy.LoginAsync(sslParm);
+				var dto = HSSL.DecryptDTO<LoginDTO>(sslParm, false);
 
 				// A null PasswordCorrect means no such user was matched; MachineDenied then tells
 				// a new, not yet approved user apart from an unknown one.

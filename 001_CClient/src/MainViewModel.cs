@@ -239,8 +239,8 @@ namespace C_Client
                     Email = User.Email,
                     Password = User.PlainPassword,
                 };
-                var sSLParm = await App.Proxy.LoginAsync(HSSL.EncryptBM<LoginBM, SSLParm>(bm));
-                var dto = HSSL.DecryptDTO<LoginDTO>(sSLParm, false);
+                var sslParm = await App.Proxy.LoginAsync(HSSL.EncryptBM<LoginBM, SSLParm>(bm));
+                var dto = HSSL.DecryptDTO<LoginDTO>(sslParm, false);
                 if (dto.PasswordCorrect != true || dto.MachineDenied)
                 {
                     string message;

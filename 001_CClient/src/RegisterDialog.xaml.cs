@@ -43,7 +43,7 @@ namespace C_Client
         /// </summary>
         internal static readonly DependencyProperty ServicePortProperty
             = DependencyProperty.Register(nameof(ServicePort), typeof(ushort), typeof(RegisterDialog),
-                  new PropertyMetadata((ushort)10102)
+                  new PropertyMetadata(ProgramSettings.cServicePort)
               );
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace C_Client
                     "http://www.onlinedown.net/soft/20268459.htm")
             );
 
-            this.lblPort.ToolTip = string.Format("端口为安装服务端时开放的TCP端口号，默认是{0}，范围是1~65535。", (ushort)10102);
+            this.lblPort.ToolTip = string.Format("端口为安装服务端时开放的TCP端口号，默认是{0}，范围是1~65535。", ProgramSettings.cServicePort);
         }
 
         private void Window_Activated(object sender, EventArgs e)
@@ -136,9 +136,9 @@ namespace C_Client
             // The minimum length and the confirmation match are checked here, not in CanExecute,
             // so the user gets a message and focus on the faulty box instead of a silently
             // disabled button.
-            if (this.pwbPassword.Password.Length < 6)
+            if (this.pwbPassword.Password.Length < UserEntity.cPwd_Min_Len)
             {
-                MessageBox.Show(string.Format("密码长度最小为{0}位。", 6), this.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                MessageBox.Show(string.Format("密码长度最小为{0}位。", UserEntity.cPwd_Min_Len), this.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 this.pwbPassword.Focus();
                 return;
             }
@@ -227,17 +227,17 @@ namespace C_Client
             {
                 // The innermost exception is inspected, so a FaultException wrapped by the async
                 // call still gets the fault dialog.
-                var ex2 = HException.GetInnestException(ex);
+                var finalEx = HException.GetInnestException(ex);
 
-                if (ex2 is FaultException)
+                if (finalEx is FaultException)
                 {
-                    HelperFunctions.ShowFaultException(ex2 as FaultException, this.Title);
+                    HelperFunctions.ShowFaultException(finalEx as FaultException, this.Title);
                 }
                 else
                 {
-                    string msg = ex2.Message;
+                    string msg = finalEx.Message;
                     // Only for this HResult is the user told to restart the program.
-                    if (ex2.HResult == -2146233083)
+                    if (finalEx.HResult == -2146233083)
                         msg += "\r\n\r\n请重启程序再试。";
 
                     MessageBox.Show(msg, this.Title, MessageBoxButton.OK, MessageBoxImage.Error);

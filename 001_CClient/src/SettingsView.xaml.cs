@@ -44,8 +44,8 @@ namespace C_Client
             txbMoveServiceDBFile.Text = "移动服务端配置库";
 
             // 2^4 = 16 is the upper thread count shown in the tooltip, giving the range 2~16.
-            var length = (int)Math.Pow(2, 4);
-            chkParallelIntelligently.ToolTip = string.Format("程序根据每层目录的文件数量和大小动态决定使用串行还是并行传输模式；并行传输时，线程数在2~{0}之间动态调整；线程数越大，每个线程的网速越小。", length);
+            var maxThreadCount = (int)Math.Pow(2, 4);
+            chkParallelIntelligently.ToolTip = string.Format("程序根据每层目录的文件数量和大小动态决定使用串行还是并行传输模式；并行传输时，线程数在2~{0}之间动态调整；线程数越大，每个线程的网速越小。", maxThreadCount);
         }
         private void btnChangeUserInfo_Click(object sender, RoutedEventArgs e)
         {
@@ -168,9 +168,7 @@ namespace C_Client
             var win = Application.Current.MainWindow as MainWindow;
             if (win.IsAnyBusy)
             {
-                string caption = HAssembly.Title;
-                MessageBoxResult result = MessageBox.Show("后台还在工作，您坚持要切换帐户吗？", caption, MessageBoxButton.YesNo, MessageBoxImage.Question);
-                if (result == MessageBoxResult.No)
+                if (MessageBox.Show("后台还在工作，您坚持要切换帐户吗？", HAssembly.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                     return;
                 else
                     win.ForceClosing = true;
@@ -215,7 +213,7 @@ namespace C_Client
                 // can be awaited outside the catch block. Any other exception is only shown, with
                 // no reconnect.
                 FaultException faultException = null;
-                var flag = 0;
+                var faultCaught = 0;
                 try
                 {
                     // The new path goes to the service encrypted, but the local ServiceDBInfo
@@ -229,7 +227,7 @@ namespace C_Client
                 catch (FaultException ex)
                 {
                     faultException = ex;
-                    flag = 1;
+                    faultCaught = 1;
                 }
                 catch (Exception ex)
                 {
@@ -237,7 +235,7 @@ namespace C_Client
                 }
                 // A reconnect happens only when the fault was caught and ShowFaultException
                 // returns true.
-                if (flag == 1 && faultException.ShowFaultException(txbMoveServiceDBFile.Text))
+                if (faultCaught == 1 && faultException.ShowFaultException(txbMoveServiceDBFile.Text))
                     await ((MainViewModel)app.MainWindow.DataContext).ReconnectAsync();
             }
             finally
